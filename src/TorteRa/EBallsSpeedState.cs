@@ -1,0 +1,9 @@
+namespace TorteRa
+{
+    internal enum EBallsSpeedState
+    {
+        Slow,
+        Normal,
+        Fast
+    }
+}
