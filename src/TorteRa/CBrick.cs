@@ -3,6 +3,8 @@ namespace TorteRa
 	//==============================================================================================
 	internal class CBrick
 	{
+		public const int Width = Constants.BrickWidth;
+		public const int Height = Constants.BrickHeight;
 		public EBrickCode Code;
 		public Microsoft.Xna.Framework.Rectangle Rectangle;
 		public Microsoft.Xna.Framework.Graphics.Texture2D Texture;

@@ -1719,7 +1719,7 @@ namespace TorteRa
         {
             foreach (CBrick brickIndex in Gameplay.Bricks)
             {
-                if(brickIndex.Code != EBrickCode.Empty && brickIndex.Code != EBrickCode.Unbreakable)
+                if(brickIndex.Code != EBrickCode.Border && brickIndex.Code != EBrickCode.Unbreakable)
                 {
                     return true;
                 }
@@ -1733,7 +1733,7 @@ namespace TorteRa
             int result = 0;
             foreach (CBrick brickIndex in Gameplay.Bricks)
             {
-                if(brickIndex.Code != EBrickCode.Empty && brickIndex.Code != EBrickCode.Unbreakable)
+                if(brickIndex.Code != EBrickCode.Border && brickIndex.Code != EBrickCode.Unbreakable)
                 {
                     result++;
                 }
