@@ -1,0 +1,104 @@
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Runtime.ExceptionServices;
+using System.Threading;
+using Microsoft.Xna.Framework.GamerServices;
+using TorteRa;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace TorteRa.Tests
+{
+    // The real MyGame, started once for all the tests on a thread of its own (its GL context belongs to
+    // that thread), with its save files in a folder of its own. Frame gives the pad state that
+    // Input.Update would have read and runs the rest of MyGame.Update.
+    static class TestGame
+    {
+        public static MyGame Game;
+        public static readonly string SaveFolder = Directory.CreateTempSubdirectory("TorteRa.Tests").FullName;
+        static readonly BlockingCollection<Action> Work = StartGameThread();
+
+        static BlockingCollection<Action> StartGameThread()
+        {
+            BlockingCollection<Action> work = new BlockingCollection<Action>();
+            new Thread(() => { foreach (Action action in work.GetConsumingEnumerable()) action(); }) { IsBackground = true }.Start();
+            return work;
+        }
+
+        public static void Run(Action action)
+        {
+            ExceptionDispatchInfo error = null;
+            using (ManualResetEventSlim done = new ManualResetEventSlim())
+            {
+                Work.Add(() =>
+                {
+                    try
+                    {
+                        if (Game == null)
+                        {
+                            Environment.SetEnvironmentVariable("XDG_DATA_HOME", SaveFolder);
+                            Environment.CurrentDirectory = AppContext.BaseDirectory;
+                            Game = new MyGame();
+                            Game.RunOneFrame();
+                        }
+                        action();
+                    }
+                    catch (Exception e)
+                    {
+                        error = ExceptionDispatchInfo.Capture(e);
+                    }
+                    done.Set();
+                });
+                done.Wait();
+            }
+            error?.Throw();
+        }
+
+        // Back to the main menu with no game, in trial mode, nothing pressed.
+        public static void Reset()
+        {
+            Guide.SimulateTrialMode = true;
+            Gameplay.GameplayState = EGameplayState.NoGame;
+            MenuManager.WaitingSoundToExit = false;
+            Globals.Options.VibrationEnabled = true;
+            Input.PressedState = new SInputState();
+            Frame(new SInputState());
+            Globals.MenuMain.Show();
+        }
+
+        public static void Frame(SInputState pressed)
+        {
+            Input.Update();
+            Input.PressedState = pressed;
+            Input.LastUsedPlayerIndexIsConnected = true;
+            Gameplay.Update();
+            MenuManager.Update();
+            Input.Update2();
+            Sounds.Update();
+            Vibration.Update();
+        }
+
+        public static void Frames(int count, SInputState pressed = new SInputState())
+        {
+            for (int i = 0; i < count; i++) Frame(pressed);
+        }
+
+        // A press and a release, as a player taps a button.
+        public static void Tap(SInputState pressed)
+        {
+            Frame(pressed);
+            Frame(new SInputState());
+        }
+
+        public static readonly SInputState A = new SInputState { ButtonA = true };
+        public static readonly SInputState B = new SInputState { ButtonB = true };
+        public static readonly SInputState X = new SInputState { ButtonX = true };
+        public static readonly SInputState Start = new SInputState { ButtonStart = true };
+        public static readonly SInputState Up = new SInputState { Up = true };
+        public static readonly SInputState Down = new SInputState { Down = true };
+        public static readonly SInputState Left = new SInputState { Left = true };
+        public static readonly SInputState Right = new SInputState { Right = true };
+    }
+}
