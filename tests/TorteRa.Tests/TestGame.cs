@@ -1,9 +1,13 @@
 using System;
 using System.Collections.Concurrent;
 using System.IO;
+using System.Linq;
 using System.Runtime.ExceptionServices;
+using System.Reflection;
 using System.Threading;
+using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
+using Microsoft.Xna.Framework.Media;
 using TorteRa;
 using Xunit;
 
@@ -17,6 +21,9 @@ namespace TorteRa.Tests
     static class TestGame
     {
         public static MyGame Game;
+        public static CMenu MenuAtStart;
+        public static string[] MenuItemsAtStart;
+        public static MediaState MusicAtStart;
         public static readonly string SaveFolder = Directory.CreateTempSubdirectory("TorteRa.Tests").FullName;
         static readonly BlockingCollection<Action> Work = StartGameThread();
 
@@ -42,6 +49,9 @@ namespace TorteRa.Tests
                             Environment.CurrentDirectory = AppContext.BaseDirectory;
                             Game = new MyGame();
                             Game.RunOneFrame();
+                            MenuAtStart = MenuManager.CurrentMenu;
+                            MenuItemsAtStart = Globals.MenuMain.MenuItems.Select(item => item.Text).ToArray();
+                            MusicAtStart = MediaPlayer.State;
                         }
                         action();
                     }
@@ -56,16 +66,58 @@ namespace TorteRa.Tests
             error?.Throw();
         }
 
-        // Back to the main menu with no game, in trial mode, nothing pressed.
+        // Back to the main menu with no game, in trial mode, default options, nothing pressed.
         public static void Reset()
         {
             Guide.SimulateTrialMode = true;
             Gameplay.GameplayState = EGameplayState.NoGame;
             MenuManager.WaitingSoundToExit = false;
-            Globals.Options.VibrationEnabled = true;
+            Globals.Options = new COptions();
             Input.PressedState = new SInputState();
             Frame(new SInputState());
             Globals.MenuMain.Show();
+        }
+
+        // A game started from a new save slot at the given level, played on until the player controls it.
+        public static void StartLevel(int level)
+        {
+            Reset();
+            MenuManager.DisableMenu();
+            Gameplay.StartNewGame(new CSaveSlot { Level = level });
+            FramesUntil(() => Gameplay.GameplayState == EGameplayState.Playing, 1000);
+        }
+
+        public static void FramesUntil(Func<bool> condition, int maxFrames, SInputState pressed = new SInputState())
+        {
+            for (int i = 0; i < maxFrames && !condition(); i++) Frame(pressed);
+            Assert.True(condition());
+        }
+
+        public static void SelectMainMenuItem(string text)
+        {
+            Globals.MenuMain.SelectedIndex = Globals.MenuMain.MenuItems.FindIndex(item => item.Text == text);
+            Tap(A);
+        }
+
+        // MyGame.Draw, as the game loop calls it.
+        public static void Draw()
+        {
+            typeof(Game).GetMethod("Draw", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Game, new object[] { new GameTime() });
+        }
+
+        public static string ConsoleOutput(Action action)
+        {
+            TextWriter console = Console.Out;
+            StringWriter output = new StringWriter();
+            Console.SetOut(output);
+            try { action(); } finally { Console.SetOut(console); }
+            return output.ToString();
+        }
+
+        // A ball lost below the play area.
+        public static void LoseBall()
+        {
+            foreach (CBall ball in Gameplay.Balls) ball.Position.Y = 1000;
         }
 
         public static void Frame(SInputState pressed)
