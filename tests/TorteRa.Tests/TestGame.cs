@@ -1,10 +1,12 @@
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Runtime.ExceptionServices;
 using System.Reflection;
 using System.Threading;
+using System.Xml.Serialization;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Media;
@@ -78,12 +80,12 @@ namespace TorteRa.Tests
             Globals.MenuMain.Show();
         }
 
-        // A game started from a new save slot at the given level, played on until the player controls it.
-        public static void StartLevel(int level)
+        // A game started from a save slot, played on until the player controls it.
+        public static void StartLevel(CSaveSlot saveSlot)
         {
             Reset();
             MenuManager.DisableMenu();
-            Gameplay.StartNewGame(new CSaveSlot { Level = level });
+            Gameplay.StartNewGame(saveSlot);
             FramesUntil(() => Gameplay.GameplayState == EGameplayState.Playing, 1000);
         }
 
@@ -112,6 +114,13 @@ namespace TorteRa.Tests
             Console.SetOut(output);
             try { action(); } finally { Console.SetOut(console); }
             return output.ToString();
+        }
+
+        // The save slots as the game wrote them.
+        public static List<CSaveSlot> SavedSlots()
+        {
+            using (Stream file = File.OpenRead(Path.Combine(SaveFolder, Texts.GameName, Constants.SaveSlotsFileName)))
+                return (List<CSaveSlot>)new XmlSerializer(typeof(List<CSaveSlot>)).Deserialize(file);
         }
 
         // A ball lost below the play area.
