@@ -100,7 +100,7 @@ namespace TorteRa.Tests
         }
 
         [Fact]
-        public void ThePaddleSendsTheBallAtAnAngleFromWhereItHits()
+        public void ThePaddleSendsTheBallAtAnAngleFromWhereItHitsOrHoldsItWhenSticky()
         {
             Run(() =>
             {
@@ -119,6 +119,11 @@ namespace TorteRa.Tests
                 MoveBall(ball, 10);
                 Assert.True(ball.SpeedVector.Y < 0);
                 Assert.True(ball.SpeedVector.X < -speed / 2);
+
+                Gameplay.Bonus_StickyPaddle = true;
+                ball = Ball(Gameplay.PaddlePosition.X + 10, Gameplay.PaddlePosition.Y - 20, 0, 4);
+                MoveBall(ball, 10);
+                Assert.True(ball.IsStuckToPaddle);
             });
         }
 
