@@ -23,7 +23,7 @@ namespace TorteRa.Tests
 
         static PadTests()
         {
-            NativeLibrary.SetDllImportResolver(typeof(PadTests).Assembly, (name, assembly, searchPath) => NativeLibrary.Load(LoadedSdl()));
+            NativeLibrary.SetDllImportResolver(typeof(PadTests).Assembly, (name, assembly, searchPath) => name == "SDL2" ? NativeLibrary.Load(LoadedSdl()) : IntPtr.Zero);
         }
 
         // The SDL library that MonoGame has loaded.
