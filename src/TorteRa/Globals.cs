@@ -61,10 +61,11 @@ namespace TorteRa
             containerResult.AsyncWaitHandle.WaitOne();
             using (StorageContainer container = MyStorageDevice.Device.EndOpenContainer(containerResult))
             {
-                Stream stream = container.OpenFile(fileName, FileMode.Open, FileAccess.Read);
-                XmlSerializer serializer = new XmlSerializer(typeof(t));
-                objectToDeserialize = (t)serializer.Deserialize(stream);
-                stream.Close();
+                using (Stream stream = container.OpenFile(fileName, FileMode.Open, FileAccess.Read))
+                {
+                    XmlSerializer serializer = new XmlSerializer(typeof(t));
+                    objectToDeserialize = (t)serializer.Deserialize(stream);
+                }
             }
             containerResult.AsyncWaitHandle.Close();
         }

@@ -219,6 +219,24 @@ namespace TorteRa.Tests
         }
 
         [Fact]
+        public void ADamagedSaveFileLoadsAsTheDefaultsAndIsSavedOverAfterwards()
+        {
+            Run(() =>
+            {
+                string file = Path.Combine(SaveFolder, Texts.GameName, Constants.OptionsFileName);
+                File.WriteAllText(file, "not XML");
+                Globals.LoadOptions();
+                Assert.Equal(Constants.TotalVolumeBars, Globals.Options.SoundVolumeBars);
+
+                Globals.Options.SoundVolumeBars = 7;
+                Globals.SaveOptions();
+                Assert.Contains("<SoundVolumeBars>7</SoundVolumeBars>", File.ReadAllText(file));
+                Globals.LoadOptions();
+                Assert.Equal(7, Globals.Options.SoundVolumeBars);
+            });
+        }
+
+        [Fact]
         public void TheLevelReaderRefusesAFileWithAnotherHeader()
         {
             Run(() =>
