@@ -16,11 +16,16 @@ namespace TorteRa.Tests
                 Songs.CurrentSongIndex = Songs.Playlist.Count - 1;
                 MediaPlayer.Play(Songs.Playlist[Songs.CurrentSongIndex]);
             });
-            int index = -1;
-            for (int i = 0; i < 100 && index != 0; i++)
+            // MediaStateChanged comes on MonoGame's streaming thread: wait until its handler has played the next song.
+            bool firstSongPlays = false;
+            for (int i = 0; i < 100 && !firstSongPlays; i++)
             {
                 Thread.Sleep(100);
-                Run(() => { Game.RunOneFrame(); index = Songs.CurrentSongIndex; });
+                Run(() =>
+                {
+                    Game.RunOneFrame();
+                    firstSongPlays = Songs.CurrentSongIndex == 0 && MediaPlayer.State == MediaState.Playing && MediaPlayer.Queue.ActiveSong == Songs.Playlist[0];
+                });
             }
             Run(() =>
             {
