@@ -79,6 +79,16 @@ namespace TorteRa.Tests
                     Frames(1);
                     Assert.True(Gameplay.PaddlePosition.X > paddleX + 40);
 
+                    // No player index locked, as on the first frame after a menu: the idle indexes two to four leave player one's stick alone.
+                    SDL_JoystickSetVirtualAxis(pad, AxisLeftX, short.MinValue);
+                    Frames(1);
+                    paddleX = Gameplay.PaddlePosition.X;
+                    Input.UnLockPlayerIndex();
+                    Frames(1);
+                    Assert.True(Gameplay.PaddlePosition.X < paddleX - 6);
+                    SDL_JoystickSetVirtualAxis(pad, AxisLeftX, 0);
+                    Frames(1);
+
                     Assert.True(Gameplay.Balls.Single().IsStuckToPaddle);
                     SDL_JoystickSetVirtualButton(pad, ButtonA, 1);
                     Frames(2);

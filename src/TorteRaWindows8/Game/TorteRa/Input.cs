@@ -208,7 +208,7 @@ namespace TorteRa
                         keys.Down = true;
                     }
 
-                    keys.ThumbSticksCombinedX = GPState.ThumbSticks.Left.X + GPState.ThumbSticks.Right.X;
+                    keys.ThumbSticksCombinedX += GPState.ThumbSticks.Left.X + GPState.ThumbSticks.Right.X;
                     if (keys.ThumbSticksCombinedX > 1f) keys.ThumbSticksCombinedX = 1f;
                     if (keys.ThumbSticksCombinedX < -1f) keys.ThumbSticksCombinedX = -1f;
 
