@@ -114,7 +114,7 @@ namespace TorteRa
 
         // Call to update IntermitentWaitToRepeatCounter, AcceleratedWaitToRepeatCounter and AcceleratedWaitToRepeatPause.
         // This method is normally called when the screen is not active to calculate the correct delay in the current screen.
-        public static void Update2()
+        public static void UpdateWaitToRepeatCounters()
         {
             if (IntermitentWaitToRepeatCounter == 0)
             {

@@ -126,7 +126,7 @@ namespace TorteRa
 
                 MenuManager.Update();
 
-                Input.Update2();
+                Input.UpdateWaitToRepeatCounters();
 
                 Sounds.Update();
 

@@ -136,7 +136,7 @@ namespace TorteRa.Tests
             Input.LastUsedPlayerIndexIsConnected = true;
             Gameplay.Update();
             MenuManager.Update();
-            Input.Update2();
+            Input.UpdateWaitToRepeatCounters();
             Sounds.Update();
             Vibration.Update();
         }
