@@ -14,7 +14,7 @@ namespace TorteRa
         public const int PanelPaddingVertical = 20;
         public const int PanelPaddingHorizontal = 40;
         public Color PanelColor = Color.Black * 0.8627451f;
-        public Color TextColor2 = new Color(221, (int)byte.MaxValue, 150);
+        public Color TitleTextColor = new Color(221, (int)byte.MaxValue, 150);
         public Color HelpTagsTextColor = new Color((int)byte.MaxValue, 200, 0);
         private const int TextShadowDistance = 5;
         public Color TextShadowColor = new Color(50, 50, 50);

@@ -25,11 +25,11 @@ namespace TorteRa
         {
             base.Draw(mySpriteBatch);
             int gridY = 0;
-            this.DrawStringWithShadow(mySpriteBatch, Texts.Credits_TitleGeneral, new Vector2(this.PanelRectangle.Left + 40, this.Grid2PixelY(gridY)), this.TextColor2);
+            this.DrawStringWithShadow(mySpriteBatch, Texts.Credits_TitleGeneral, new Vector2(this.PanelRectangle.Left + 40, this.Grid2PixelY(gridY)), this.TitleTextColor);
             int index = gridY + 1;
             this.DrawStringWithShadow(mySpriteBatch, Texts.Credits_CreditGeneral1, new Vector2(this.PanelRectangle.Left + 40, this.Grid2PixelY(index)), this.TextColor);
             int num1 = index + 2;
-            this.DrawStringWithShadow(mySpriteBatch, Texts.Credits_TitleSounds, new Vector2(this.PanelRectangle.Left + 40, this.Grid2PixelY(num1)), this.TextColor2);
+            this.DrawStringWithShadow(mySpriteBatch, Texts.Credits_TitleSounds, new Vector2(this.PanelRectangle.Left + 40, this.Grid2PixelY(num1)), this.TitleTextColor);
             int num2 = num1 + 1;
             this.DrawStringWithShadow(mySpriteBatch, Texts.Credits_CreditSounds1, new Vector2(this.PanelRectangle.Left + 40, this.Grid2PixelY(num2)), this.TextColor);
             int num3 = num2 + 1;

@@ -38,7 +38,7 @@ namespace TorteRa
 		{
 			base.Draw(mySpriteBatch);
 
-			this.DrawStringWithShadowBoldCentered(mySpriteBatch, Texts.HelpItems_Title, this.Grid2PixelY(0), this.TextColor2);
+			this.DrawStringWithShadowBoldCentered(mySpriteBatch, Texts.HelpItems_Title, this.Grid2PixelY(0), this.TitleTextColor);
 
 			int separation = 30;
 

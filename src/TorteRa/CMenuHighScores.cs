@@ -45,15 +45,15 @@ namespace TorteRa
             int x = this.PanelRectangle.X + 280 + 185;
             int x2 = this.PanelRectangle.X + 385 + 185;
             int num5 = this.PanelRectangle.Right - 40 - num / 2 + 1;
-            DrawStringWithShadow(mySpriteBatch, Texts.Name, new Vector2((float)num4, (float)this.Grid2PixelY(0)), this.TextColor2);
-            DrawStringWithShadowCenteredInPoint(mySpriteBatch, Texts.Level, new Vector2((float)x, (float)this.Grid2PixelY(0)), this.TextColor2);
-            DrawStringWithShadowCenteredInPoint(mySpriteBatch, Texts.Lives, new Vector2((float)x2, (float)this.Grid2PixelY(0)), this.TextColor2);
-            DrawStringWithShadowCenteredInPoint(mySpriteBatch, Texts.Score, new Vector2((float)num5, (float)this.Grid2PixelY(0)), this.TextColor2);
+            DrawStringWithShadow(mySpriteBatch, Texts.Name, new Vector2((float)num4, (float)this.Grid2PixelY(0)), this.TitleTextColor);
+            DrawStringWithShadowCenteredInPoint(mySpriteBatch, Texts.Level, new Vector2((float)x, (float)this.Grid2PixelY(0)), this.TitleTextColor);
+            DrawStringWithShadowCenteredInPoint(mySpriteBatch, Texts.Lives, new Vector2((float)x2, (float)this.Grid2PixelY(0)), this.TitleTextColor);
+            DrawStringWithShadowCenteredInPoint(mySpriteBatch, Texts.Score, new Vector2((float)num5, (float)this.Grid2PixelY(0)), this.TitleTextColor);
             for (int i = 0; i < 10; i++)
             {
                 int y = this.Grid2PixelY(i + 1);
                 string text = i + 1 + ".";
-                DrawStringWithShadowMonospaced(mySpriteBatch, text, new Vector2((float)(num3 + this.NumberWidth * 3 - this.NumberWidth * text.Length), (float)y), this.TextColor2, this.NumberWidth);
+                DrawStringWithShadowMonospaced(mySpriteBatch, text, new Vector2((float)(num3 + this.NumberWidth * 3 - this.NumberWidth * text.Length), (float)y), this.TitleTextColor, this.NumberWidth);
                 if (i < Globals.HighScores.Count<CHighScore>())
                 {
                     string text2 = Globals.HighScores[i].Name;

@@ -46,9 +46,9 @@ namespace TorteRa
             int num2 = this.PanelRectangle.X + 280;
             int num3 = this.PanelRectangle.X + 385;
             int num4 = this.PanelRectangle.Right - 40 - num / 2 + 1;
-            DrawStringWithShadowCenteredInPoint(mySpriteBatch, Texts.Level, new Vector2((float)num2, (float)this.Grid2PixelY(0)), this.TextColor2);
-            DrawStringWithShadowCenteredInPoint(mySpriteBatch, Texts.Lives, new Vector2((float)num3, (float)this.Grid2PixelY(0)), this.TextColor2);
-            DrawStringWithShadowCenteredInPoint(mySpriteBatch, Texts.Score, new Vector2((float)num4, (float)this.Grid2PixelY(0)), this.TextColor2);
+            DrawStringWithShadowCenteredInPoint(mySpriteBatch, Texts.Level, new Vector2((float)num2, (float)this.Grid2PixelY(0)), this.TitleTextColor);
+            DrawStringWithShadowCenteredInPoint(mySpriteBatch, Texts.Lives, new Vector2((float)num3, (float)this.Grid2PixelY(0)), this.TitleTextColor);
+            DrawStringWithShadowCenteredInPoint(mySpriteBatch, Texts.Score, new Vector2((float)num4, (float)this.Grid2PixelY(0)), this.TitleTextColor);
             for (int i = 0; i < Globals.SaveSlots.Count<CSaveSlot>(); i++)
             {
                 int num5 = this.Grid2PixelY(i + 1);
