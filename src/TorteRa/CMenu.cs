@@ -14,8 +14,8 @@ namespace TorteRa
         public const int PanelPaddingVertical = 20;
         public const int PanelPaddingHorizontal = 40;
         public Color PanelColor = Color.Black * 0.8627451f;
-        public Color TitleTextColor = new Color(221, (int)byte.MaxValue, 150);
-        public Color HelpTagsTextColor = new Color((int)byte.MaxValue, 200, 0);
+        public Color TitleTextColor = new Color(221, 255, 150);
+        public Color HelpTagsTextColor = new Color(255, 200, 0);
         private const int TextShadowDistance = 5;
         public Color TextShadowColor = new Color(50, 50, 50);
         private const int SeparationBetweenButtonAndText = 10;
@@ -48,18 +48,18 @@ namespace TorteRa
 
         public int Grid2PixelY(int GridY)
         {
-            return PanelY + PanelPaddingVertical + GridY * 40;
+            return PanelY + PanelPaddingVertical + GridY * GridSize;
         }
 
         public int PanelContentGridHeight
         {
             get
             {
-                return PanelContentHeight / 40;
+                return PanelContentHeight / GridSize;
             }
             set
             {
-                PanelContentHeight = value * 40;
+                PanelContentHeight = value * GridSize;
             }
         }
 
@@ -67,7 +67,7 @@ namespace TorteRa
         {
             get
             {
-                return PanelContentWidth + 40 + 40;
+                return PanelContentWidth + PanelPaddingHorizontal * 2;
             }
         }
 
@@ -75,7 +75,7 @@ namespace TorteRa
         {
             get
             {
-                return PanelContentHeight + 20 + 20;
+                return PanelContentHeight + PanelPaddingVertical * 2;
             }
         }
 
@@ -83,7 +83,7 @@ namespace TorteRa
         {
             get
             {
-                return (1280 - this.PanelWidth) / 2;
+                return (Constants.ScreenWidth - this.PanelWidth) / 2;
             }
         }
 
@@ -92,8 +92,8 @@ namespace TorteRa
             get
             {
                 if (this.ShowGameTitleAndDrawMenuBelow)
-                    return 102 + Textures.Title.Height + (720 - (102 + Textures.Title.Height) - this.PanelHeight) / 2 - 25;
-                return (720 - this.PanelHeight) / 2;
+                    return MenuManager.TitleY + Textures.Title.Height + (Constants.ScreenHeight - (MenuManager.TitleY + Textures.Title.Height) - this.PanelHeight) / 2 - 25;
+                return (Constants.ScreenHeight - this.PanelHeight) / 2;
             }
         }
 
@@ -107,10 +107,10 @@ namespace TorteRa
 
         public void UpdateAnimation()
         {
-            this.AnimationAngle += 0.15707963267948966;
-            if (this.AnimationAngle <= 6.2831853071795862)
+            this.AnimationAngle += Constants.MenuAnimationAngleVelocity;
+            if (this.AnimationAngle <= 2 * Math.PI)
                 return;
-            this.AnimationAngle -= 6.2831853071795862;
+            this.AnimationAngle -= 2 * Math.PI;
         }
 
         public virtual void Update()
@@ -167,21 +167,21 @@ namespace TorteRa
         public void DrawStringWithShadow(SpriteBatch MySpriteBatch, string Text, Vector2 Location, Color TextColor)
         {
             Location.Y += 3f;
-            MySpriteBatch.DrawString(Textures.MenuSpriteFont, Text, Location + new Vector2(5f, 5f), this.TextShadowColor);
+            MySpriteBatch.DrawString(Textures.MenuSpriteFont, Text, Location + new Vector2(TextShadowDistance, TextShadowDistance), this.TextShadowColor);
             MySpriteBatch.DrawString(Textures.MenuSpriteFont, Text, Location, TextColor);
         }
 
         public void DrawStringWithShadowMonospaced(SpriteBatch MySpriteBatch, string Text, Vector2 Location, Color TextColor, int NumberWidth)
         {
             Location.Y += 3f;
-            Gameplay.DrawStringMonospaced(MySpriteBatch, Textures.MenuSpriteFont, Text, Location + new Vector2(5f, 5f), NumberWidth, this.TextShadowColor);
+            Gameplay.DrawStringMonospaced(MySpriteBatch, Textures.MenuSpriteFont, Text, Location + new Vector2(TextShadowDistance, TextShadowDistance), NumberWidth, this.TextShadowColor);
             Gameplay.DrawStringMonospaced(MySpriteBatch, Textures.MenuSpriteFont, Text, Location, NumberWidth, TextColor);
         }
 
         public void DrawStringWithShadowBold(SpriteBatch MySpriteBatch, string Text, Vector2 Location, Color TextColor)
         {
             Location.Y += 3f;
-            MySpriteBatch.DrawString(Textures.MenuBoldSpriteFont, Text, Location + new Vector2(5f, 5f), this.TextShadowColor);
+            MySpriteBatch.DrawString(Textures.MenuBoldSpriteFont, Text, Location + new Vector2(TextShadowDistance, TextShadowDistance), this.TextShadowColor);
             MySpriteBatch.DrawString(Textures.MenuBoldSpriteFont, Text, Location, TextColor);
         }
 
@@ -199,7 +199,7 @@ namespace TorteRa
 
         public void DrawStringWithShadowBoldCentered(SpriteBatch MySpriteBatch, string Text, int LocationY, Color TextColor)
         {
-            this.DrawStringWithShadowBold(MySpriteBatch, Text, new Vector2((1280 - (int)Textures.MenuBoldSpriteFont.MeasureString(Text).X) / 2, LocationY), TextColor);
+            this.DrawStringWithShadowBold(MySpriteBatch, Text, new Vector2((Constants.ScreenWidth - (int)Textures.MenuBoldSpriteFont.MeasureString(Text).X) / 2, LocationY), TextColor);
         }
 
         public void DrawSmallStringWithShadow(SpriteBatch MySpriteBatch, string Text, Vector2 Location, Color TextColor)
@@ -230,32 +230,32 @@ namespace TorteRa
         public void DrawBulletWithShadow(SpriteBatch MySpriteBatch, Vector2 Location, Color BulletColor)
         {
             Location.Y += 16f;
-            MySpriteBatch.Draw(Textures.BulletNormal, Location + new Vector2(5f, 5f), this.TextShadowColor);
+            MySpriteBatch.Draw(Textures.BulletNormal, Location + new Vector2(TextShadowDistance, TextShadowDistance), this.TextShadowColor);
             MySpriteBatch.Draw(Textures.BulletNormal, Location, BulletColor);
         }
 
         public int GetLongestStringWidth(params string[] Texts)
         {
-            float num1 = 0.0f;
+            float longestWidth = 0.0f;
             for (int index = 0; index < Texts.Length; ++index)
             {
-                float num2 = Textures.MenuSpriteFont.MeasureString(Texts[index]).X;
-                if ((double)num2 > (double)num1)
-                    num1 = num2;
+                float width = Textures.MenuSpriteFont.MeasureString(Texts[index]).X;
+                if (width > longestWidth)
+                    longestWidth = width;
             }
-            return Convert.ToInt32(num1);
+            return Convert.ToInt32(longestWidth);
         }
 
         public int GetLongestMenuiItemStringWidth()
         {
-            float num1 = 0.0f;
+            float longestWidth = 0.0f;
             foreach (SMenuItem menuItem in this.MenuItems)
             {
-                float num2 = Textures.MenuSpriteFont.MeasureString(menuItem.Text).X;
-                if ((double)num2 > (double)num1)
-                    num1 = num2;
+                float width = Textures.MenuSpriteFont.MeasureString(menuItem.Text).X;
+                if (width > longestWidth)
+                    longestWidth = width;
             }
-            return Convert.ToInt32(num1);
+            return Convert.ToInt32(longestWidth);
         }
 
         public void DrawButtonWithString(SpriteBatch MySpriteBatch, Texture2D ButtonTexture, string Text, bool Disabled, Vector2 Location)
@@ -263,12 +263,12 @@ namespace TorteRa
             if (ButtonTexture == Textures.ButtonA && Disabled)
                 ButtonTexture = Textures.ButtonA_BN;
             MySpriteBatch.Draw(ButtonTexture, Location, Color.White);
-            this.DrawStringWithShadow(MySpriteBatch, Text, Location + new Vector2((float)(ButtonTexture.Width + 10), 0.0f), Disabled ? this.TextColorDisabled : Color.White);
+            this.DrawStringWithShadow(MySpriteBatch, Text, Location + new Vector2(ButtonTexture.Width + SeparationBetweenButtonAndText, 0.0f), Disabled ? this.TextColorDisabled : Color.White);
         }
 
         public int GetButtonWithStringWidth(string Text)
         {
-            return Convert.ToInt32(Textures.MenuSpriteFont.MeasureString(Text).X) + 10 + Textures.ButtonA.Width;
+            return Convert.ToInt32(Textures.MenuSpriteFont.MeasureString(Text).X) + SeparationBetweenButtonAndText + Textures.ButtonA.Width;
         }
 
         public void DrawTwoButtonsWithOptionaMessage(SpriteBatch mySpriteBatch, string buttonAText, string buttonBText, params string[] messageLines)
@@ -279,17 +279,17 @@ namespace TorteRa
         public void DrawTwoButtonsWithOptionaMessage(SpriteBatch mySpriteBatch, string button1Text, string button2Text,
             Texture2D button1Texture, Texture2D button2Texture, params string[] messageLines)
         {
-            int num1 = 100;
-            for (int index = 0; index < messageLines.Count<string>(); ++index)
-                this.DrawStringWithShadow(mySpriteBatch, messageLines[index], new Vector2((float)(this.PanelX + 40), (float)this.Grid2PixelY(index)), this.TextColor);
+            int separationBetweenButtons = 100;
+            for (int index = 0; index < messageLines.Length; ++index)
+                this.DrawStringWithShadow(mySpriteBatch, messageLines[index], new Vector2(this.PanelX + PanelPaddingHorizontal, this.Grid2PixelY(index)), this.TextColor);
             int gridY = this.PanelContentGridHeight - 1;
             int buttonWithStringWidth1 = this.GetButtonWithStringWidth(button1Text);
             int buttonWithStringWidth2 = this.GetButtonWithStringWidth(button2Text);
-            int num2 = (this.PanelWidth - buttonWithStringWidth1 - buttonWithStringWidth2 - num1) / 2;
-            int x = this.PanelX + num2;
-            this.DrawButtonWithString(mySpriteBatch, button1Texture, button1Text, false, new Vector2((float)x, (float)this.Grid2PixelY(gridY)));
-            int num3 = this.PanelX + this.PanelWidth - num2 - buttonWithStringWidth2;
-            this.DrawButtonWithString(mySpriteBatch, button2Texture, button2Text, false, new Vector2((float)num3, (float)this.Grid2PixelY(gridY)));
+            int margin = (this.PanelWidth - buttonWithStringWidth1 - buttonWithStringWidth2 - separationBetweenButtons) / 2;
+            int button1X = this.PanelX + margin;
+            this.DrawButtonWithString(mySpriteBatch, button1Texture, button1Text, false, new Vector2(button1X, this.Grid2PixelY(gridY)));
+            int button2X = this.PanelX + this.PanelWidth - margin - buttonWithStringWidth2;
+            this.DrawButtonWithString(mySpriteBatch, button2Texture, button2Text, false, new Vector2(button2X, this.Grid2PixelY(gridY)));
         }
 
         public virtual void Draw(SpriteBatch mySpriteBatch)
@@ -305,23 +305,22 @@ namespace TorteRa
             }
             for (index = 0; index < this.MenuItems.Count; ++index)
             {
-                int num1 = this.MenuItemsGridY + index;
+                int gridY = this.MenuItemsGridY + index;
                 Color color = Color.White;
                 if (index == this.SelectedIndex)
-                    color = new Color(byte.MaxValue, (int)byte.MaxValue - 55, 0);
+                    color = new Color(255, 200, 0);
                 if (this.MenuItems[index].Disabled)
                     color = this.TextColorDisabled;
-                string Text = this.MenuItems[index].Text;
-                Vector2 vector2 = new Vector2((float)((1280 - Convert.ToInt32((index == this.SelectedIndex ? Textures.MenuBoldSpriteFont : Textures.MenuSpriteFont).MeasureString(Text).X)) / 2), (float)this.Grid2PixelY(num1));
-                if (!this.MenuItemsCentered)
-                    vector2.X = (float)(this.PanelX + 40);
-                if (index == this.SelectedIndex)
-                    vector2.X += (float)(Math.Sin(this.AnimationAngle) * 2.0);
                 string text = this.MenuItems[index].Text;
+                Vector2 location = new Vector2((Constants.ScreenWidth - Convert.ToInt32((index == this.SelectedIndex ? Textures.MenuBoldSpriteFont : Textures.MenuSpriteFont).MeasureString(text).X)) / 2, this.Grid2PixelY(gridY));
+                if (!this.MenuItemsCentered)
+                    location.X = this.PanelX + PanelPaddingHorizontal;
                 if (index == this.SelectedIndex)
-                    this.DrawStringWithShadowBold(mySpriteBatch, text, vector2, color);
+                    location.X += (float)(Math.Sin(this.AnimationAngle) * Constants.MenuAnimationRadius);
+                if (index == this.SelectedIndex)
+                    this.DrawStringWithShadowBold(mySpriteBatch, text, location, color);
                 else
-                    this.DrawStringWithShadow(mySpriteBatch, text, vector2, color);
+                    this.DrawStringWithShadow(mySpriteBatch, text, location, color);
             }
         }
 
