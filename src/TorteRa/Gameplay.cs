@@ -163,16 +163,16 @@ namespace TorteRa
                 binaryReader.ReadInt32();
                 binaryReader.ReadInt32();
                 
-                if (text != "BLOCK_DESTRUCTION_LEVEL")
+                if (text != Constants.FileFormatHeader)
                 {
                     throw new Exception("AZERROR: No es un archivo de nivel de Block Destruction (la cabecera no es correcta).");
                 }
 
                 // Es un archivo de niveles de Block Destruction, o por lo menos lo parece.
 
-                for (int brickRow = 1; brickRow <= 20; brickRow++)
+                for (int brickRow = 1; brickRow <= Constants.RealLevelGridBrickHeight; brickRow++)
                 {
-                    for (int brickCol = 1; brickCol <= 14; brickCol++)
+                    for (int brickCol = 1; brickCol <= Constants.RealLevelGridBrickWidth; brickCol++)
                     {
                         int brickLevelFileCode = binaryReader.ReadInt32();
                         if (brickLevelFileCode != -1) // -1 is an empty cell.
@@ -221,7 +221,7 @@ namespace TorteRa
         {
             // Create the borders bricks.
             Gameplay.Bricks = new List<CBrick>();
-            for (int brickX = 1; brickX <= 14; brickX++)
+            for (int brickX = 1; brickX <= Constants.RealLevelGridBrickWidth; brickX++)
             {
                 Gameplay.Bricks.Add(new CBrick(Gameplay.CreateBrickRectangle(brickX, 0), EBrickCode.Border));
             }
@@ -244,9 +244,9 @@ namespace TorteRa
             
             // Create the wall bricks.
             Gameplay.WallBricks = new List<CBrick>();
-            for (int brickX = 1; brickX <= 14; brickX++)
+            for (int brickX = 1; brickX <= Constants.RealLevelGridBrickWidth; brickX++)
             {
-                Gameplay.WallBricks.Add(new CBrick(Gameplay.CreateBrickRectangle(brickX, 25), EBrickCode.Unbreakable));
+                Gameplay.WallBricks.Add(new CBrick(Gameplay.CreateBrickRectangle(brickX, Constants.BottomBorderGridY), EBrickCode.Unbreakable));
             }
 
 
@@ -266,7 +266,7 @@ namespace TorteRa
                 }
                 else // This is a level proving...
                 {
-                    backgroundStream = File.OpenRead(Path.ChangeExtension(Globals.TestLevelFileName,".jpg"));
+                    backgroundStream = File.OpenRead(Path.ChangeExtension(Globals.TestLevelFileName, Constants.LevelBackgroundsExtension));
                 }
                 Gameplay.LevelBackground = Texture2D.FromStream(Globals.GameInstance.GraphicsDevice, backgroundStream);
                 backgroundStream.Close();
@@ -278,7 +278,7 @@ namespace TorteRa
 
             Gameplay.StartNewLive();
             
-            Gameplay.GameplayAreaY = 720f;
+            Gameplay.GameplayAreaY = Constants.ScreenHeight;
 
             Gameplay.LevelTextFadeStep = 0.0f;
             Gameplay.GameplayState = EGameplayState.LevelTextFadeIn;
@@ -288,29 +288,29 @@ namespace TorteRa
 
         static public string GetLevelFileName(int levelNumber)
         {
-            return "Levels" + Path.DirectorySeparatorChar + levelNumber.ToString(CultureInfo.InvariantCulture).PadLeft(3, '0') + ".brl";
+            return Constants.LevelsDirectory + Path.DirectorySeparatorChar + levelNumber.ToString(CultureInfo.InvariantCulture).PadLeft(Constants.LevelFilesNumberWidth, '0') + Constants.LevelsExtension;
         }
         
         static public string GetLevelBackgroundFileName(int levelNumber)
         {
-            return "Levels" + Path.DirectorySeparatorChar + levelNumber.ToString(CultureInfo.InvariantCulture).PadLeft(3, '0') + ".jpg";
+            return Constants.LevelsDirectory + Path.DirectorySeparatorChar + levelNumber.ToString(CultureInfo.InvariantCulture).PadLeft(Constants.LevelFilesNumberWidth, '0') + Constants.LevelBackgroundsExtension;
         }
         
         public static float GetBallsLevelSpeed()
         {
             int LAST_LEVEL_RELATIVE_TO_BASE = Globals.LastLevel - 1;
-            float SPEED_INCREMENT_PER_LEVEL = 3.0f / LAST_LEVEL_RELATIVE_TO_BASE;
+            float SPEED_INCREMENT_PER_LEVEL = (Constants.BallsLevelSpeedOnLastLevel - Constants.BallsLevelSpeedOnFirstLevel) / LAST_LEVEL_RELATIVE_TO_BASE;
              
-            return (float)(4.0f + (Gameplay.CurrentLevel - 1) * SPEED_INCREMENT_PER_LEVEL);
+            return Constants.BallsLevelSpeedOnFirstLevel + (Gameplay.CurrentLevel - 1) * SPEED_INCREMENT_PER_LEVEL;
         }
 
         public static void StartNewLive()
         {
-            Gameplay.PaddleRadius = 48;
+            Gameplay.PaddleRadius = Constants.PaddleStartingRadius;
             Gameplay.PaddleNewRadius = Gameplay.PaddleRadius;
 
             Gameplay.PaddlePosition.X = Gameplay.GameplayRenderTarget.Width / 2;
-            Gameplay.PaddlePosition.Y = Gameplay.GetBrickY(24);
+            Gameplay.PaddlePosition.Y = Gameplay.GetBrickY(Constants.PaddleGridY);
 
             Gameplay.RemovedBricks = new List<CRemovedBrick>();
             Gameplay.FallingBonuses = new List<CBonus>();
@@ -333,7 +333,7 @@ namespace TorteRa
             Gameplay.Balls = new List<CBall>();
             CBall newBall = new CBall();
             newBall.Position.X = Gameplay.PaddlePosition.X;
-            newBall.Position.Y = Gameplay.PaddlePosition.Y - 5 - 1 - 1;
+            newBall.Position.Y = Gameplay.PaddlePosition.Y - Constants.BallCollisionRadius - 1 - 1;
             newBall.IsStuckToPaddle = true;
             newBall.StuckToPaddleDistance = 0;
             newBall.SpeedVector = Gameplay.GetBottomCollisionWithPaddleSpeedVector(newBall.StuckToPaddleDistance);
@@ -428,7 +428,7 @@ namespace TorteRa
             
             foreach (CBonus fallingBonusIndex in Gameplay.FallingBonuses)
             {// The shadow of the bonus.
-                mySpriteBatch.Draw(fallingBonusIndex.Texture, fallingBonusIndex.Position + Gameplay.ShadowVector, Color.Black * (0.6f * baseDarknessAlphaByteLevel * (fallingBonusIndex.AlphaByte / 255.0f) * Gameplay.GameElementsFadeAlpha));
+                mySpriteBatch.Draw(fallingBonusIndex.Texture, fallingBonusIndex.Position + Gameplay.ShadowVector, Color.Black * (Constants.ShadowAlphaFloat * baseDarknessAlphaByteLevel * (fallingBonusIndex.AlphaByte / 255.0f) * Gameplay.GameElementsFadeAlpha));
             }
             
             foreach (CBonus fallingBonusIndex in Gameplay.FallingBonuses)
@@ -483,7 +483,7 @@ namespace TorteRa
 
             foreach (CRemovedBrick removedBrickIndex in Gameplay.RemovedBricks)
             {// Falling rotating bricks.
-                mySpriteBatch.Draw(removedBrickIndex.Texture, new Vector2(120 + removedBrickIndex.Position.X, Gameplay.GameplayAreaY + removedBrickIndex.Position.Y), Color.White * (removedBrickIndex.AlphaByte / 255.0f));
+                mySpriteBatch.Draw(removedBrickIndex.Texture, new Vector2(Constants.GameplayAreaX + removedBrickIndex.Position.X, Gameplay.GameplayAreaY + removedBrickIndex.Position.Y), Color.White * (removedBrickIndex.AlphaByte / 255.0f));
             }
         }
         
@@ -492,7 +492,7 @@ namespace TorteRa
 
             foreach (CLaserShot laserShotIndex in Gameplay.LaserShots)
             {
-                mySpriteBatch.Draw(Textures.LaserShot, laserShotIndex.Position - new Vector2(1, 1), Color.White * Gameplay.GameElementsFadeAlpha);
+                mySpriteBatch.Draw(Textures.LaserShot, laserShotIndex.Position - new Vector2(Constants.LaserShotImageOffset, Constants.LaserShotImageOffset), Color.White * Gameplay.GameElementsFadeAlpha);
             }
         }
         
@@ -502,7 +502,7 @@ namespace TorteRa
             Gameplay.DrawBackground(mySpriteBatch);
             
             // We draw the shadows over the background, before the bricks, paddle and balls themselves.
-            mySpriteBatch.Draw(Gameplay.GameplayShadowsRenderTarget, Gameplay.ShadowVector, Color.Black * 0.6f);
+            mySpriteBatch.Draw(Gameplay.GameplayShadowsRenderTarget, Gameplay.ShadowVector, Color.Black * Constants.ShadowAlphaFloat);
 
             Gameplay.DrawBricks(mySpriteBatch);
             Gameplay.DrawDarkness(mySpriteBatch);
@@ -549,11 +549,11 @@ namespace TorteRa
             {
                 if (System.Char.IsDigit(stringNumber[letterIndex]))
                 {
-                    spriteBatch.Draw(LEDNumbersTexture, position + new Vector2(20 * letterIndex, 0), new Rectangle(20 * (stringNumber[letterIndex] - 48), 0, 20, 40), Color.White);
+                    spriteBatch.Draw(LEDNumbersTexture, position + new Vector2(20 * letterIndex, 0), new Rectangle(20 * (stringNumber[letterIndex] - 48), 0, 20, Constants.LEDNumberHeight), Color.White);
                 }
                 else
                 {// If letter is not a digit (it is a space) we draw the all-illuminated digit or the empty digit.
-                    spriteBatch.Draw(LEDNumbersTexture, position + new Vector2(20 * letterIndex, 0), new Rectangle(20 * (illuminateAll ? 0 : 10), 0, 20, 40), Color.White);
+                    spriteBatch.Draw(LEDNumbersTexture, position + new Vector2(20 * letterIndex, 0), new Rectangle(20 * (illuminateAll ? 0 : 10), 0, 20, Constants.LEDNumberHeight), Color.White);
                 }
             }
         }
@@ -579,13 +579,13 @@ namespace TorteRa
             Gameplay.DrawStringWithShadow(MySpriteBatch, spriteFont, Text, Location, TextColor);
         }
 
-        public static Vector2 ShadowVector = new Vector2(10, 10); // The vector to draw shadows.
+        public static Vector2 ShadowVector = new Vector2(Constants.ShadowDistance, Constants.ShadowDistance); // The vector to draw shadows.
         public static Color TextShadowColor = new Color(50, 50, 50);
 
         public static void DrawScoreboard(SpriteBatch mySpriteBatch)
         {
-            int scoreboardY = 720 - Gameplay.GameplayRenderTarget.Height + 24;
-            Rectangle scoreboardRectangle = new Rectangle(120 + Gameplay.GameplayRenderTarget.Width + 24, scoreboardY, 1280 - Gameplay.GameplayRenderTarget.Width - 24 - 240, 720 - scoreboardY * 2);
+            int scoreboardY = Constants.ScreenHeight - Gameplay.GameplayRenderTarget.Height + Constants.BorderSize;
+            Rectangle scoreboardRectangle = new Rectangle(Constants.GameplayAreaX + Gameplay.GameplayRenderTarget.Width + Constants.BorderSize, scoreboardY, Constants.ScreenWidth - Gameplay.GameplayRenderTarget.Width - Constants.BorderSize - 240, Constants.ScreenHeight - scoreboardY * 2);
 
             // Actual level.
             int actualLevelTextY = 118;
@@ -604,7 +604,7 @@ namespace TorteRa
                 foreach (CBonus activeBonusIndex in Gameplay.ActiveBonuses)
                 {
                     mySpriteBatch.Draw(activeBonusIndex.Texture, new Vector2(activeItemX, activeItemsTextY), color);
-                    Gameplay.DrawStringMonospacedWithShadow(mySpriteBatch, Textures.ScoreboardSmallBoldSpriteFont, (activeBonusIndex.TimerFrames / 60).ToString().PadLeft(2), new Vector2(activeItemX + 48 + 7, activeItemsTextY - 2), crono37x22TextWidth, color);
+                    Gameplay.DrawStringMonospacedWithShadow(mySpriteBatch, Textures.ScoreboardSmallBoldSpriteFont, (activeBonusIndex.TimerFrames / Constants.StandardFramesPerSecond).ToString().PadLeft(2), new Vector2(activeItemX + 48 + 7, activeItemsTextY - 2), crono37x22TextWidth, color);
                     activeItemsTextY += 36;
                 }
             }
@@ -614,7 +614,7 @@ namespace TorteRa
             int scoreTextY = scoreboardRectangle.Y + 447;
             int scoreY = scoreTextY - scoreTextHeight;
             Gameplay.DrawStringWithShadowCenteredInPoint(mySpriteBatch, Textures.ScoreboardSmallBoldSpriteFont, Texts.Scoreboard_Score, new Vector2(scoreboardRectangle.Center.X, scoreY), Color.White);
-            Gameplay.DrawLEDNumber(mySpriteBatch, (int)Gameplay.Score, 8, false, new Vector2(scoreboardRectangle.X + (scoreboardRectangle.Width - 160) / 2, scoreTextY - 6), Textures.LEDNumbersGreen);
+            Gameplay.DrawLEDNumber(mySpriteBatch, (int)Gameplay.Score, Constants.ScoreLEDDigits, false, new Vector2(scoreboardRectangle.X + (scoreboardRectangle.Width - 160) / 2, scoreTextY - 6), Textures.LEDNumbersGreen);
 
             // Lives.
             int liveIconWidth = Textures.ScoreboardLiveEnabled.Width;
@@ -644,7 +644,7 @@ namespace TorteRa
             Color color = Color.White * MathHelper.SmoothStep(0.0f, 1.0f, LevelTextFadeStep);
             string levelText = Texts.Scoreboard_Level + Gameplay.CurrentLevel.ToString();
             Vector2 levelTextMeasure = Textures.LevelTextSpriteFont.MeasureString(levelText);
-            Vector2 levelTextPosition = new Vector2(120 + (int)(Gameplay.GameplayRenderTarget.Width - levelTextMeasure.X) / 2, (int)(720 - levelTextMeasure.Y) / 2);
+            Vector2 levelTextPosition = new Vector2(Constants.GameplayAreaX + (int)(Gameplay.GameplayRenderTarget.Width - levelTextMeasure.X) / 2, (int)(Constants.ScreenHeight - levelTextMeasure.Y) / 2);
             Gameplay.DrawStringWithShadow(mySpriteBatch, Textures.LevelTextSpriteFont, levelText, levelTextPosition, color);
         }
 
@@ -690,7 +690,7 @@ namespace TorteRa
             {
                 Gameplay.DrawLevelText(mySpriteBatch);
             }
-            mySpriteBatch.Draw(Gameplay.GameplayRenderTarget, new Vector2(120, Gameplay.GameplayAreaY), Color.White);
+            mySpriteBatch.Draw(Gameplay.GameplayRenderTarget, new Vector2(Constants.GameplayAreaX, Gameplay.GameplayAreaY), Color.White);
             Gameplay.DrawScoreboard(mySpriteBatch);
             Gameplay.DrawRemovedBricks(mySpriteBatch);
             mySpriteBatch.End();
@@ -837,15 +837,15 @@ namespace TorteRa
             float initialPaddleMoveXSpeed = 0;
             if (Input.PressedState.PaddleLeftButton)
             {
-                initialPaddleMoveXSpeed = -12;
+                initialPaddleMoveXSpeed = -Constants.MaxPaddleSpeed;
             }
             else if (Input.PressedState.PaddleRightButton)
             {
-                initialPaddleMoveXSpeed = 12;
+                initialPaddleMoveXSpeed = Constants.MaxPaddleSpeed;
             }
             else
             {
-                initialPaddleMoveXSpeed = Convert.ToInt32(12 * Input.PressedState.ThumbSticksCombinedX); // If the speed is 12.0f and ThumbSticksCombinedX is 0.0625f, then Convert.ToInt32() will be 0.
+                initialPaddleMoveXSpeed = Convert.ToInt32(Constants.MaxPaddleSpeed * Input.PressedState.ThumbSticksCombinedX); // If the speed is 12.0f and ThumbSticksCombinedX is 0.0625f, then Convert.ToInt32() will be 0.
 
             }
 
@@ -1043,7 +1043,7 @@ namespace TorteRa
             int totalBalls = Gameplay.Balls.Count;
             for ( int ballIndex = 0; ballIndex < totalBalls; ballIndex++ )
             {
-                if ( Gameplay.Balls.Count < 100 )
+                if ( Gameplay.Balls.Count < Constants.MaxAproxNumberOfBalls )
                 {// Just allow a maximum of 100 balls.
                     Gameplay.Balls.AddRange(Gameplay.Balls[ballIndex].GetMultiball());
                 }
@@ -1055,11 +1055,11 @@ namespace TorteRa
             float newSpeed = Gameplay.GetBallsLevelSpeed();
             if ( newSpeedState == EBallsSpeedState.Slow )
             {
-                newSpeed -= 1;
+                newSpeed -= Constants.BallSpeedChange;
             }
             if ( newSpeedState == EBallsSpeedState.Fast )
             {
-                newSpeed += 1;
+                newSpeed += Constants.BallSpeedChange;
             }
             foreach ( CBall ballIndex in Gameplay.Balls )
             {
@@ -1147,18 +1147,18 @@ namespace TorteRa
                     break;
                     
                 case EBonusCode.ExpandPaddle:
-                    Gameplay.PaddleNewRadius += 12;
-                    if ( Gameplay.PaddleNewRadius > 72 )
+                    Gameplay.PaddleNewRadius += Constants.PaddleRadiusChange;
+                    if ( Gameplay.PaddleNewRadius > Constants.PaddleMaxRadius )
                     {
-                        Gameplay.PaddleNewRadius = 72;
+                        Gameplay.PaddleNewRadius = Constants.PaddleMaxRadius;
                     }
                     break;
 
                 case EBonusCode.ReducePaddle:
-                    Gameplay.PaddleNewRadius -= 12;
-                    if ( Gameplay.PaddleNewRadius < 24 )
+                    Gameplay.PaddleNewRadius -= Constants.PaddleRadiusChange;
+                    if ( Gameplay.PaddleNewRadius < Constants.PaddleMinRadius )
                     {
-                        Gameplay.PaddleNewRadius = 24;
+                        Gameplay.PaddleNewRadius = Constants.PaddleMinRadius;
                     }
                     break;
 
@@ -1265,7 +1265,7 @@ namespace TorteRa
             
             foreach (CBall ballIndex in Gameplay.Balls)
             {
-                if ( ( ballIndex.Position.Y - 17 ) > Gameplay.GameplayRenderTarget.Height )
+                if ( ( ballIndex.Position.Y - Constants.BallTextureSize ) > Gameplay.GameplayRenderTarget.Height )
                 {
                     ballToRemove = ballIndex;
                     continue;
@@ -1332,7 +1332,7 @@ namespace TorteRa
                     for ( int bricksToRemoveIndex = 0; bricksToRemoveIndex < bricksToRemove.Count; bricksToRemoveIndex++ )
                     {
                         Gameplay.RemovedBricks.Insert(0, new CRemovedBrick(bricksToRemove[bricksToRemoveIndex], ballSpeed));
-                        Gameplay.Score += 25;
+                        Gameplay.Score += Constants.PointsPerBlock;
                         Gameplay.CreateBonus(bricksToRemove[bricksToRemoveIndex], false);
                         Gameplay.Bricks.Remove(bricksToRemove[bricksToRemoveIndex]);
                         
@@ -1497,7 +1497,7 @@ namespace TorteRa
             foreach ( CBonus bonusIndex in Gameplay.ActiveBonuses )
             {
                 bonusIndex.TimerFrames -= 1;
-                if ( (bonusIndex.TimerFrames / 60) == 0 ) // 60 frames per second (the timer decreases by every frame).
+                if ( (bonusIndex.TimerFrames / Constants.StandardFramesPerSecond) == 0 ) // 60 frames per second (the timer decreases by every frame).
                 {
                     endedBonusesToRemove.Add(bonusIndex);
                 }
@@ -1578,7 +1578,7 @@ namespace TorteRa
                 {
                     if ( ballIndex.CreateCollisionRectangle().Intersects(wallBrickIndex.Rectangle) && ballIndex.CheckBallCircularCollision(wallBrickIndex.Rectangle) != EBallCollisionResult.None ) // A ball overlapping the wall when it is put is moved below it.
                     {
-                        ballIndex.Position.Y = wallBrickIndex.Rectangle.Bottom + 5 + 1; // +1 because the mathematical preciseness with floats can produce imperfect border positions.
+                        ballIndex.Position.Y = wallBrickIndex.Rectangle.Bottom + Constants.BallCollisionRadius + 1; // +1 because the mathematical preciseness with floats can produce imperfect border positions.
                     }
                 }
             }
@@ -1604,7 +1604,7 @@ namespace TorteRa
                 }
                 else
                 {
-                    laserShotIndex.Position.Y -= 15;
+                    laserShotIndex.Position.Y -= Constants.LaserShotSpeed;
                     List<CBrick> bricksToRemove = new List<CBrick>(); // The bricks which are going to be removed from the collection in this frame.
                     foreach (CBrick brickIndex in Gameplay.Bricks)
                     { // Bricks collision.
@@ -1628,7 +1628,7 @@ namespace TorteRa
                     for ( int bricksToRemoveIndex = 0; bricksToRemoveIndex < bricksToRemove.Count; bricksToRemoveIndex++ )
                     {
                         Gameplay.RemovedBricks.Insert(0, new CRemovedBrick(bricksToRemove[bricksToRemoveIndex], new Vector2(0,-7)));
-                        Gameplay.Score += 25;
+                        Gameplay.Score += Constants.PointsPerBlock;
                         Gameplay.CreateBonus(bricksToRemove[bricksToRemoveIndex], true);
                         Gameplay.Bricks.Remove(bricksToRemove[bricksToRemoveIndex]);
                         
@@ -1659,7 +1659,7 @@ namespace TorteRa
                         Vector2 laserShotRightPosition = new Vector2(paddleRectangle.Right - ( Textures.PaddleRight_Laser.Width - CLaserShot.Width ) / 2 - CLaserShot.Width, paddleRectangle.Bottom - CLaserShot.Height);
                         Gameplay.LaserShots.Add(new CLaserShot(laserShotLeftPosition));
                         Gameplay.LaserShots.Add(new CLaserShot(laserShotRightPosition));
-                        Gameplay.LaserShotsIntervalFramesCounter = 30;
+                        Gameplay.LaserShotsIntervalFramesCounter = Constants.LaserShotsIntervalFrames;
 
                         Sounds.Laser.Play();
                     }
@@ -1678,7 +1678,7 @@ namespace TorteRa
             }
 
             // 960 frames= 16 seconds at 60 frames-per-second.
-            if ( Gameplay.FramesWithouBreakingBricks >= 60 * 16 )
+            if ( Gameplay.FramesWithouBreakingBricks >= Constants.StandardFramesPerSecond * 16 )
             {
                 Gameplay.DoMultiball();
                 Gameplay.FramesWithouBreakingBricks = 0;
@@ -1793,7 +1793,7 @@ namespace TorteRa
                     
                 case EGameplayState.GameplayAreaUp:
                     Gameplay.GameplayAreaYStep += 0.01f;
-                    Gameplay.GameplayAreaY = MathHelper.SmoothStep(720f, 720 - Gameplay.GameplayRenderTarget.Height, Gameplay.GameplayAreaYStep);
+                    Gameplay.GameplayAreaY = MathHelper.SmoothStep(Constants.ScreenHeight, Constants.ScreenHeight - Gameplay.GameplayRenderTarget.Height, Gameplay.GameplayAreaYStep);
                     if ( Gameplay.GameplayAreaYStep >= 1 )
                     {
                         Gameplay.GameplayState = EGameplayState.FadingInGameElements;
@@ -1802,7 +1802,7 @@ namespace TorteRa
                     
                 case EGameplayState.GameplayAreaDown:
                     Gameplay.GameplayAreaYStep -= 0.01f;
-                    Gameplay.GameplayAreaY = MathHelper.SmoothStep(720f, 720 - Gameplay.GameplayRenderTarget.Height, Gameplay.GameplayAreaYStep);
+                    Gameplay.GameplayAreaY = MathHelper.SmoothStep(Constants.ScreenHeight, Constants.ScreenHeight - Gameplay.GameplayRenderTarget.Height, Gameplay.GameplayAreaYStep);
                     if ( Gameplay.GameplayAreaYStep <= 0 )
                     {
                         if ( ( Gameplay.CurrentLevel + 1 ) <= Globals.LastLevel || Globals.TestLevelFileName != null )
@@ -1832,7 +1832,7 @@ namespace TorteRa
                     Gameplay.LevelTextFadeStep -= 0.02f;
                     if ( Gameplay.LevelTextFadeStep <= 0 )
                     {// The text has faded out, so the gameplay area starts moving up.
-                        Gameplay.GameplayAreaY = 720f; // The gameplay area starts hidden below the screen.
+                        Gameplay.GameplayAreaY = Constants.ScreenHeight; // The gameplay area starts hidden below the screen.
                         Gameplay.GameplayAreaYStep = 0;
                         Gameplay.GameplayState = EGameplayState.GameplayAreaUp;
                         Sounds.Transition.Play();
