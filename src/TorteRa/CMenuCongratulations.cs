@@ -30,7 +30,7 @@ namespace TorteRa
         public override void Draw(SpriteBatch mySpriteBatch)
         {
             base.Draw(mySpriteBatch);
-            mySpriteBatch.Draw(Textures.Congratulations, new Vector2(PanelX + (PanelWidth - Textures.Congratulations.Width) / 2, PanelY + 20), Color.White);
+            mySpriteBatch.Draw(Textures.Congratulations, new Vector2(PanelX + (PanelWidth - Textures.Congratulations.Width) / 2, PanelY + PanelPaddingVertical), Color.White);
             DrawStringWithShadowCenteredInPoint(mySpriteBatch, CongratulationsText, new Vector2(PanelRectangle.Center.X, Grid2PixelY(PanelContentGridHeight - 3) + 20), TextColor);
             DrawButtonWithString(mySpriteBatch, Textures.ButtonA, ButtonText, false, new Vector2(PanelX + (PanelWidth - GetButtonWithStringWidth(ButtonText)) / 2, Grid2PixelY(PanelContentGridHeight - 1) + 20));
         }

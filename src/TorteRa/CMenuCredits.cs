@@ -25,17 +25,17 @@ namespace TorteRa
         {
             base.Draw(mySpriteBatch);
             int gridY = 0;
-            this.DrawStringWithShadow(mySpriteBatch, Texts.Credits_TitleGeneral, new Vector2(this.PanelRectangle.Left + 40, this.Grid2PixelY(gridY)), this.TitleTextColor);
-            int index = gridY + 1;
-            this.DrawStringWithShadow(mySpriteBatch, Texts.Credits_CreditGeneral1, new Vector2(this.PanelRectangle.Left + 40, this.Grid2PixelY(index)), this.TextColor);
-            int num1 = index + 2;
-            this.DrawStringWithShadow(mySpriteBatch, Texts.Credits_TitleSounds, new Vector2(this.PanelRectangle.Left + 40, this.Grid2PixelY(num1)), this.TitleTextColor);
-            int num2 = num1 + 1;
-            this.DrawStringWithShadow(mySpriteBatch, Texts.Credits_CreditSounds1, new Vector2(this.PanelRectangle.Left + 40, this.Grid2PixelY(num2)), this.TextColor);
-            int num3 = num2 + 1;
-            this.DrawStringWithShadow(mySpriteBatch, Texts.Credits_CreditSounds2, new Vector2(this.PanelRectangle.Left + 40, this.Grid2PixelY(num3)), this.TextColor);
+            this.DrawStringWithShadow(mySpriteBatch, Texts.Credits_TitleGeneral, new Vector2(this.PanelRectangle.Left + PanelPaddingHorizontal, this.Grid2PixelY(gridY)), this.TitleTextColor);
+            gridY += 1;
+            this.DrawStringWithShadow(mySpriteBatch, Texts.Credits_CreditGeneral1, new Vector2(this.PanelRectangle.Left + PanelPaddingHorizontal, this.Grid2PixelY(gridY)), this.TextColor);
+            gridY += 2;
+            this.DrawStringWithShadow(mySpriteBatch, Texts.Credits_TitleSounds, new Vector2(this.PanelRectangle.Left + PanelPaddingHorizontal, this.Grid2PixelY(gridY)), this.TitleTextColor);
+            gridY += 1;
+            this.DrawStringWithShadow(mySpriteBatch, Texts.Credits_CreditSounds1, new Vector2(this.PanelRectangle.Left + PanelPaddingHorizontal, this.Grid2PixelY(gridY)), this.TextColor);
+            gridY += 1;
+            this.DrawStringWithShadow(mySpriteBatch, Texts.Credits_CreditSounds2, new Vector2(this.PanelRectangle.Left + PanelPaddingHorizontal, this.Grid2PixelY(gridY)), this.TextColor);
             int buttonWithStringWidth = this.GetButtonWithStringWidth(Texts.Back);
-            this.DrawButtonWithString(mySpriteBatch, Textures.ButtonB, Texts.Back, false, new Vector2(this.PanelRectangle.X + (this.PanelRectangle.Width - buttonWithStringWidth) / 2, (float)this.Grid2PixelY(this.PanelContentGridHeight - 1)));
+            this.DrawButtonWithString(mySpriteBatch, Textures.ButtonB, Texts.Back, false, new Vector2(this.PanelRectangle.X + (this.PanelRectangle.Width - buttonWithStringWidth) / 2, this.Grid2PixelY(this.PanelContentGridHeight - 1)));
         }
 
         public override void Update()

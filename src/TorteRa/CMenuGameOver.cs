@@ -24,9 +24,9 @@ namespace TorteRa
         public override void Draw(SpriteBatch mySpriteBatch)
         {
             base.Draw(mySpriteBatch);
-            mySpriteBatch.Draw(Textures.GameOver, new Vector2((float)(this.PanelX + (this.PanelWidth - Textures.GameOver.Width) / 2), (float)(this.PanelY + 20)), Color.White);
-            this.DrawButtonWithString(mySpriteBatch, Textures.ButtonA, this.ButtonAText, false, new Vector2((float)(this.PanelX + 40), (float)(this.Grid2PixelY(3) - 20)));
-            this.DrawButtonWithString(mySpriteBatch, Textures.ButtonB, this.ButtonBText, false, new Vector2((float)(this.PanelX + 40), (float)this.Grid2PixelY(4)));
+            mySpriteBatch.Draw(Textures.GameOver, new Vector2(this.PanelX + (this.PanelWidth - Textures.GameOver.Width) / 2, this.PanelY + PanelPaddingVertical), Color.White);
+            this.DrawButtonWithString(mySpriteBatch, Textures.ButtonA, this.ButtonAText, false, new Vector2(this.PanelX + PanelPaddingHorizontal, this.Grid2PixelY(3) - 20));
+            this.DrawButtonWithString(mySpriteBatch, Textures.ButtonB, this.ButtonBText, false, new Vector2(this.PanelX + PanelPaddingHorizontal, this.Grid2PixelY(4)));
         }
 
         public override void Update()
@@ -37,7 +37,7 @@ namespace TorteRa
             {
                 Sounds.MenuSelect.Play();
                 Gameplay.Score = 0;
-                Gameplay.Lives = 5;
+                Gameplay.Lives = Constants.StartingLives;
                 this.DisableMenu();
                 return;
             }

@@ -44,7 +44,7 @@ namespace TorteRa
 
 			int y = this.Grid2PixelY(1);
 
-			int x = this.PanelRectangle.X + 40;
+			int x = this.PanelRectangle.X + PanelPaddingHorizontal;
 
 			for(int i = 0; i < this.bonusTextures.Count(); i++)
 			{

@@ -39,48 +39,48 @@ namespace TorteRa
         public override void Draw(SpriteBatch mySpriteBatch)
         {
             base.Draw(mySpriteBatch);
-            int num = 160;
-            int num3 = this.PanelRectangle.X + 40 - this.NumberWidth;
-            int num4 = num3 + this.NumberWidth * 2 + 40;
-            int x = this.PanelRectangle.X + 280 + 185;
-            int x2 = this.PanelRectangle.X + 385 + 185;
-            int num5 = this.PanelRectangle.Right - 40 - num / 2 + 1;
-            DrawStringWithShadow(mySpriteBatch, Texts.Name, new Vector2((float)num4, (float)this.Grid2PixelY(0)), this.TitleTextColor);
-            DrawStringWithShadowCenteredInPoint(mySpriteBatch, Texts.Level, new Vector2((float)x, (float)this.Grid2PixelY(0)), this.TitleTextColor);
-            DrawStringWithShadowCenteredInPoint(mySpriteBatch, Texts.Lives, new Vector2((float)x2, (float)this.Grid2PixelY(0)), this.TitleTextColor);
-            DrawStringWithShadowCenteredInPoint(mySpriteBatch, Texts.Score, new Vector2((float)num5, (float)this.Grid2PixelY(0)), this.TitleTextColor);
-            for (int i = 0; i < 10; i++)
+            int scoreWidth = 160;
+            int positionX = this.PanelRectangle.X + PanelPaddingHorizontal - this.NumberWidth;
+            int nameX = positionX + this.NumberWidth * 2 + 40;
+            int levelX = this.PanelRectangle.X + 280 + ExtraWidth;
+            int livesX = this.PanelRectangle.X + 385 + ExtraWidth;
+            int scoreX = this.PanelRectangle.Right - PanelPaddingHorizontal - scoreWidth / 2 + 1;
+            DrawStringWithShadow(mySpriteBatch, Texts.Name, new Vector2(nameX, this.Grid2PixelY(0)), this.TitleTextColor);
+            DrawStringWithShadowCenteredInPoint(mySpriteBatch, Texts.Level, new Vector2(levelX, this.Grid2PixelY(0)), this.TitleTextColor);
+            DrawStringWithShadowCenteredInPoint(mySpriteBatch, Texts.Lives, new Vector2(livesX, this.Grid2PixelY(0)), this.TitleTextColor);
+            DrawStringWithShadowCenteredInPoint(mySpriteBatch, Texts.Score, new Vector2(scoreX, this.Grid2PixelY(0)), this.TitleTextColor);
+            for (int i = 0; i < Constants.MaxHighScoresCount; i++)
             {
                 int y = this.Grid2PixelY(i + 1);
-                string text = i + 1 + ".";
-                DrawStringWithShadowMonospaced(mySpriteBatch, text, new Vector2((float)(num3 + this.NumberWidth * 3 - this.NumberWidth * text.Length), (float)y), this.TitleTextColor, this.NumberWidth);
-                if (i < Globals.HighScores.Count<CHighScore>())
+                string position = i + 1 + ".";
+                DrawStringWithShadowMonospaced(mySpriteBatch, position, new Vector2(positionX + this.NumberWidth * 3 - this.NumberWidth * position.Length, y), this.TitleTextColor, this.NumberWidth);
+                if (i < Globals.HighScores.Count)
                 {
-                    string text2 = Globals.HighScores[i].Name;
-                    if (text2.Length > 15)
+                    string name = Globals.HighScores[i].Name;
+                    if (name.Length > 15)
                     {
-                        text2 = text2.Substring(0, 15);
+                        name = name.Substring(0, 15);
                     }
-                    DrawStringWithShadow(mySpriteBatch, text2, new Vector2((float)num4, (float)y), this.TextColor);
+                    DrawStringWithShadow(mySpriteBatch, name, new Vector2(nameX, y), this.TextColor);
                     if (Globals.HighScores[i].GameCompleted)
                     {
-                        mySpriteBatch.Draw(Textures.HappyFace, new Vector2((float)(x - Textures.HappyFace.Width / 2 + 1), (float)(y + 2)), Color.White);
+                        mySpriteBatch.Draw(Textures.HappyFace, new Vector2(levelX - Textures.HappyFace.Width / 2 + 1, y + 2), Color.White);
                     }
                     else
                     {
-                        DrawStringWithShadowMonospacedCenteredInPoint(mySpriteBatch, Globals.HighScores[i].Level.ToString(), new Vector2((float)x, (float)y), this.TextColor, this.NumberWidth);
+                        DrawStringWithShadowMonospacedCenteredInPoint(mySpriteBatch, Globals.HighScores[i].Level.ToString(), new Vector2(levelX, y), this.TextColor, this.NumberWidth);
                     }
-                    DrawStringWithShadowMonospacedCenteredInPoint(mySpriteBatch, Globals.HighScores[i].Lives.ToString(), new Vector2((float)x2, (float)y), this.TextColor, this.NumberWidth);
+                    DrawStringWithShadowMonospacedCenteredInPoint(mySpriteBatch, Globals.HighScores[i].Lives.ToString(), new Vector2(livesX, y), this.TextColor, this.NumberWidth);
                 }
-                Gameplay.DrawLEDNumber(mySpriteBatch, (i >= Globals.HighScores.Count<CHighScore>()) ? null : new long?(Globals.HighScores[i].Score), 8, false, new Vector2((float)(num5 - num / 2), (float)y), Textures.LEDNumbersGreen);
+                Gameplay.DrawLEDNumber(mySpriteBatch, (i >= Globals.HighScores.Count) ? null : Globals.HighScores[i].Score, Constants.ScoreLEDDigits, false, new Vector2(scoreX - scoreWidth / 2, y), Textures.LEDNumbersGreen);
             }
-            int num6 = this.Grid2PixelY(this.PanelContentGridHeight - 1);
+            int buttonY = this.Grid2PixelY(this.PanelContentGridHeight - 1);
             if (this.FromGame)
             {
-                DrawButtonWithString(mySpriteBatch, Textures.ButtonA, Texts.ReturnToMainMenu, false, new Vector2((float)(this.PanelX + (this.PanelWidth - this.GetButtonWithStringWidth(Texts.ReturnToMainMenu)) / 2), (float)num6));
+                DrawButtonWithString(mySpriteBatch, Textures.ButtonA, Texts.ReturnToMainMenu, false, new Vector2(this.PanelX + (this.PanelWidth - this.GetButtonWithStringWidth(Texts.ReturnToMainMenu)) / 2, buttonY));
                 return;
             }
-            DrawButtonWithString(mySpriteBatch, Textures.ButtonB, Texts.Back, false, new Vector2((float)(this.PanelX + (this.PanelWidth - this.GetButtonWithStringWidth(Texts.Back)) / 2), (float)num6));
+            DrawButtonWithString(mySpriteBatch, Textures.ButtonB, Texts.Back, false, new Vector2(this.PanelX + (this.PanelWidth - this.GetButtonWithStringWidth(Texts.Back)) / 2, buttonY));
         }
 
         public override void Update()

@@ -43,10 +43,10 @@ namespace TorteRa
         {
             base.Draw(mySpriteBatch);
 
-            this.DrawStringWithShadow(mySpriteBatch, Texts.MenuLevelSelector_Message1, new Vector2(this.PanelX + 40, this.Grid2PixelY(0)), this.TextColor);
-            this.DrawStringWithShadow(mySpriteBatch, Texts.MenuLevelSelector_Message2, new Vector2(this.PanelX + 40, this.Grid2PixelY(1)), this.TextColor);
-            int Right = this.PanelX + 40 + this.GetLongestMenuiItemStringWidth() + 40;
-            this.DrawStringWithShadowMonospacedCenteredInPoint(mySpriteBatch, this.SelectedLevel.ToString(), new Vector2((float)Right, (float)this.Grid2PixelY(this.MenuItemsGridY)), Color.White, this.NumberWidth);
+            this.DrawStringWithShadow(mySpriteBatch, Texts.MenuLevelSelector_Message1, new Vector2(this.PanelX + PanelPaddingHorizontal, this.Grid2PixelY(0)), this.TextColor);
+            this.DrawStringWithShadow(mySpriteBatch, Texts.MenuLevelSelector_Message2, new Vector2(this.PanelX + PanelPaddingHorizontal, this.Grid2PixelY(1)), this.TextColor);
+            int Right = this.PanelX + PanelPaddingHorizontal + this.GetLongestMenuiItemStringWidth() + 40;
+            this.DrawStringWithShadowMonospacedCenteredInPoint(mySpriteBatch, this.SelectedLevel.ToString(), new Vector2(Right, this.Grid2PixelY(this.MenuItemsGridY)), Color.White, this.NumberWidth);
 
             this.DrawTwoButtonsWithOptionaMessage(mySpriteBatch, Texts.Play, Texts.Back);
         }
@@ -59,7 +59,7 @@ namespace TorteRa
             {
                 Sounds.MenuSelect.Play();
                 MenuManager.DisableMenu();
-                Gameplay.StartNewGame(this.SourceSaveSlot, new int?(this.SelectedLevel));
+                Gameplay.StartNewGame(this.SourceSaveSlot, this.SelectedLevel);
                 return;
             }
             if (Input.PressedState.MenuBOrBack && !Input.PreviousPressedState.MenuBOrBack)
@@ -73,8 +73,8 @@ namespace TorteRa
                     --this.MenuWaitToRepeatKeyCounter;
                 if (Input.PressedState.MenuLeft && (!Input.PreviousPressedState.MenuLeft || (Input.PreviousPressedState.MenuLeft && this.MenuWaitToRepeatKeyCounter == 0)))
                 {
-                    this.MenuWaitToRepeatKeyCounter = Input.PreviousPressedState.MenuLeft ? 5 : 25;
-                    if (this.SelectedLevel <= 1)
+                    this.MenuWaitToRepeatKeyCounter = Input.PreviousPressedState.MenuLeft ? Constants.MenuWaitToRepeatKeyShortPause : Constants.MenuWaitToRepeatKeyLongPause;
+                    if (this.SelectedLevel <= Constants.FirstLevel)
                         return;
                     --this.SelectedLevel;
                     Sounds.MenuMove.Play();
@@ -83,7 +83,7 @@ namespace TorteRa
                 {
                     if (!Input.PressedState.MenuRight || (Input.PreviousPressedState.MenuRight && (!Input.PreviousPressedState.MenuRight || this.MenuWaitToRepeatKeyCounter != 0)))
                         return;
-                    this.MenuWaitToRepeatKeyCounter = Input.PreviousPressedState.MenuRight ? 5 : 25;
+                    this.MenuWaitToRepeatKeyCounter = Input.PreviousPressedState.MenuRight ? Constants.MenuWaitToRepeatKeyShortPause : Constants.MenuWaitToRepeatKeyLongPause;
                     if (this.SelectedLevel >= Globals.LastLevel)
                         return;
                     ++this.SelectedLevel;

@@ -41,7 +41,7 @@ namespace TorteRa
             }
             this.LongestOptionWithValueStringWidth = this.GetLongestMenuiItemStringWidth();
             this.NumberWidth = (int)Textures.MenuSpriteFont.MeasureString("0").X;
-            this.PanelContentWidth = 40 + this.LongestOptionWithValueStringWidth + 30 * Convert.ToInt32(Textures.MenuSpriteFont.MeasureString("I").X);
+            this.PanelContentWidth = 40 + this.LongestOptionWithValueStringWidth + Constants.TotalVolumeBars * Convert.ToInt32(Textures.MenuSpriteFont.MeasureString("I").X);
         }
 
         public override bool MenuItemsCentered
@@ -55,14 +55,14 @@ namespace TorteRa
         public override void Draw(SpriteBatch mySpriteBatch)
         {
             base.Draw(mySpriteBatch);
-            int num = this.PanelRectangle.X + 80 + this.LongestOptionWithValueStringWidth;
+            int valueX = this.PanelRectangle.X + 80 + this.LongestOptionWithValueStringWidth;
             for (int i = 0; i < this.MenuItems.Count; i++)
             {
-                int num2 = this.MenuItemsGridY + i;
+                int gridY = this.MenuItemsGridY + i;
                 if (i == 0 || i == 1)
                 {
-                    int num3 = Convert.ToInt32(Textures.MenuSpriteFont.MeasureString("I").X);
-                    for (int j = 1; j <= 30; j++)
+                    int barWidth = Convert.ToInt32(Textures.MenuSpriteFont.MeasureString("I").X);
+                    for (int j = 1; j <= Constants.TotalVolumeBars; j++)
                     {
                         Color color;
                         if (i == 0)
@@ -73,12 +73,12 @@ namespace TorteRa
                         {
                             color = ((j > Globals.Options.MusicVolumeBars) ? this.TextColorDisabled : Color.LightGreen);
                         }
-                        DrawStringWithShadowBold(mySpriteBatch, "I", new Vector2((float)(num + (j - 1) * num3), (float)Grid2PixelY(num2)), color);
+                        DrawStringWithShadowBold(mySpriteBatch, "I", new Vector2(valueX + (j - 1) * barWidth, Grid2PixelY(gridY)), color);
                     }
                 }
                 if (i == 2)
                 {
-                    DrawStringWithShadow(mySpriteBatch, Globals.Options.VibrationEnabled ? Texts.MenuOptions_Enabled : Texts.MenuOptions_Disabled, new Vector2((float)num, (float)Grid2PixelY(num2)), Color.White);
+                    DrawStringWithShadow(mySpriteBatch, Globals.Options.VibrationEnabled ? Texts.MenuOptions_Enabled : Texts.MenuOptions_Disabled, new Vector2(valueX, Grid2PixelY(gridY)), Color.White);
                 }
             }
         }
@@ -107,7 +107,7 @@ namespace TorteRa
                 case 1:
                     if (Input.PressedState.MenuLeft && (!Input.PreviousPressedState.MenuLeft || (Input.PreviousPressedState.MenuLeft && this.MenuWaitToRepeatKeyCounter == 0)))
                     {
-                        this.MenuWaitToRepeatKeyCounter = (Input.PreviousPressedState.MenuLeft ? 5 : 25);
+                        this.MenuWaitToRepeatKeyCounter = (Input.PreviousPressedState.MenuLeft ? Constants.MenuWaitToRepeatKeyShortPause : Constants.MenuWaitToRepeatKeyLongPause);
                         if (this.SelectedIndex == 0 && Globals.Options.SoundVolumeBars > 0)
                         {
                             Globals.Options.SoundVolumeBars--;
@@ -124,13 +124,13 @@ namespace TorteRa
                     }
                     if (Input.PressedState.MenuRight && (!Input.PreviousPressedState.MenuRight || (Input.PreviousPressedState.MenuRight && this.MenuWaitToRepeatKeyCounter == 0)))
                     {
-                        this.MenuWaitToRepeatKeyCounter = (Input.PreviousPressedState.MenuRight ? 5 : 25);
-                        if (this.SelectedIndex == 0 && Globals.Options.SoundVolumeBars < 30)
+                        this.MenuWaitToRepeatKeyCounter = (Input.PreviousPressedState.MenuRight ? Constants.MenuWaitToRepeatKeyShortPause : Constants.MenuWaitToRepeatKeyLongPause);
+                        if (this.SelectedIndex == 0 && Globals.Options.SoundVolumeBars < Constants.TotalVolumeBars)
                         {
                             Globals.Options.SoundVolumeBars++;
                             Sounds.MenuMove.Play();
                         }
-                        if (this.SelectedIndex == 1 && Globals.Options.MusicVolumeBars < 30)
+                        if (this.SelectedIndex == 1 && Globals.Options.MusicVolumeBars < Constants.TotalVolumeBars)
                         {
                             Globals.Options.MusicVolumeBars++;
                             Sounds.MenuMove.Play();

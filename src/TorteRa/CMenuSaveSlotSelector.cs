@@ -30,9 +30,9 @@ namespace TorteRa
             base.Show();
             this.NumberWidth = (int)Textures.MenuSpriteFont.MeasureString("0").X;
             this.MenuItems.Clear();
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < Constants.NumberOfSaveSlots; i++)
             {
-                this.MenuItems.Add(SMenuItem.CreateNew(Texts.SaveSlot + " " + (i + 1), new SMenuItem.ExecuteEventHandler(this.SlotMenuItemEventHandler), false));
+                this.MenuItems.Add(SMenuItem.CreateNew(Texts.SaveSlot + " " + (i + 1), this.SlotMenuItemEventHandler, false));
             }
             this.MenuItemsGridY = 1;
             this.PanelContentWidth = 600;
@@ -42,41 +42,41 @@ namespace TorteRa
         public override void Draw(SpriteBatch mySpriteBatch)
         {
             base.Draw(mySpriteBatch);
-            int num = 160;
-            int num2 = this.PanelRectangle.X + 280;
-            int num3 = this.PanelRectangle.X + 385;
-            int num4 = this.PanelRectangle.Right - 40 - num / 2 + 1;
-            DrawStringWithShadowCenteredInPoint(mySpriteBatch, Texts.Level, new Vector2((float)num2, (float)this.Grid2PixelY(0)), this.TitleTextColor);
-            DrawStringWithShadowCenteredInPoint(mySpriteBatch, Texts.Lives, new Vector2((float)num3, (float)this.Grid2PixelY(0)), this.TitleTextColor);
-            DrawStringWithShadowCenteredInPoint(mySpriteBatch, Texts.Score, new Vector2((float)num4, (float)this.Grid2PixelY(0)), this.TitleTextColor);
-            for (int i = 0; i < Globals.SaveSlots.Count<CSaveSlot>(); i++)
+            int scoreWidth = 160;
+            int levelX = this.PanelRectangle.X + 280;
+            int livesX = this.PanelRectangle.X + 385;
+            int scoreX = this.PanelRectangle.Right - PanelPaddingHorizontal - scoreWidth / 2 + 1;
+            DrawStringWithShadowCenteredInPoint(mySpriteBatch, Texts.Level, new Vector2(levelX, this.Grid2PixelY(0)), this.TitleTextColor);
+            DrawStringWithShadowCenteredInPoint(mySpriteBatch, Texts.Lives, new Vector2(livesX, this.Grid2PixelY(0)), this.TitleTextColor);
+            DrawStringWithShadowCenteredInPoint(mySpriteBatch, Texts.Score, new Vector2(scoreX, this.Grid2PixelY(0)), this.TitleTextColor);
+            for (int i = 0; i < Globals.SaveSlots.Count; i++)
             {
-                int num5 = this.Grid2PixelY(i + 1);
+                int y = this.Grid2PixelY(i + 1);
                 if (Globals.SaveSlots[i].GameCompleted)
                 {
-                    mySpriteBatch.Draw(Textures.HappyFace, new Vector2((float)(num2 - Textures.HappyFace.Width / 2 + 1), (float)(num5 + 2)), Color.White);
+                    mySpriteBatch.Draw(Textures.HappyFace, new Vector2(levelX - Textures.HappyFace.Width / 2 + 1, y + 2), Color.White);
                 }
                 else
                 {
-                    DrawStringWithShadowMonospacedCenteredInPoint(mySpriteBatch, Globals.SaveSlots[i].Level.ToString(), new Vector2((float)num2, (float)num5), this.TextColor, this.NumberWidth);
+                    DrawStringWithShadowMonospacedCenteredInPoint(mySpriteBatch, Globals.SaveSlots[i].Level.ToString(), new Vector2(levelX, y), this.TextColor, this.NumberWidth);
                 }
-                DrawStringWithShadowMonospacedCenteredInPoint(mySpriteBatch, Globals.SaveSlots[i].Lives.ToString(), new Vector2((float)num3, (float)num5), this.TextColor, this.NumberWidth);
-                Gameplay.DrawLEDNumber(mySpriteBatch, new long?(Globals.SaveSlots[i].Score), 8, false, new Vector2((float)(num4 - num / 2), (float)num5), Textures.LEDNumbersGreen);
+                DrawStringWithShadowMonospacedCenteredInPoint(mySpriteBatch, Globals.SaveSlots[i].Lives.ToString(), new Vector2(livesX, y), this.TextColor, this.NumberWidth);
+                Gameplay.DrawLEDNumber(mySpriteBatch, Globals.SaveSlots[i].Score, Constants.ScoreLEDDigits, false, new Vector2(scoreX - scoreWidth / 2, y), Textures.LEDNumbersGreen);
             }
-            int num6 = this.MenuItemsGridY + this.MenuItems.Count + 1;
-            int left = this.PanelRectangle.Left + 40;
-            int right = this.PanelRectangle.Right - 40;
+            int buttonsGridY = this.MenuItemsGridY + this.MenuItems.Count + 1;
+            int left = this.PanelRectangle.Left + PanelPaddingHorizontal;
+            int right = this.PanelRectangle.Right - PanelPaddingHorizontal;
             int buttonWithStringWidth = this.GetButtonWithStringWidth(Texts.Select);
             int buttonWithStringWidth2 = this.GetButtonWithStringWidth(Texts.Back);
             int buttonWithStringWidth3 = this.GetButtonWithStringWidth(Texts.ResetSelected);
-            int num7 = (right - left - (buttonWithStringWidth + buttonWithStringWidth2 + buttonWithStringWidth3)) / 2;
-            int num8 = left;
-            DrawButtonWithString(mySpriteBatch, Textures.ButtonA, Texts.Select, false, new Vector2((float)num8, (float)this.Grid2PixelY(num6)));
-            num8 += buttonWithStringWidth + num7;
-            DrawButtonWithString(mySpriteBatch, Textures.ButtonB, Texts.Back, false, new Vector2((float)num8, (float)this.Grid2PixelY(num6)));
-            num8 += buttonWithStringWidth2 + num7;
-            mySpriteBatch.Draw(Textures.ButtonX, new Vector2((float)num8, (float)this.Grid2PixelY(num6)), Color.White);
-            DrawButtonWithString(mySpriteBatch, Textures.ButtonX, Texts.ResetSelected, false, new Vector2((float)num8, (float)this.Grid2PixelY(num6)));
+            int separation = (right - left - (buttonWithStringWidth + buttonWithStringWidth2 + buttonWithStringWidth3)) / 2;
+            int buttonX = left;
+            DrawButtonWithString(mySpriteBatch, Textures.ButtonA, Texts.Select, false, new Vector2(buttonX, this.Grid2PixelY(buttonsGridY)));
+            buttonX += buttonWithStringWidth + separation;
+            DrawButtonWithString(mySpriteBatch, Textures.ButtonB, Texts.Back, false, new Vector2(buttonX, this.Grid2PixelY(buttonsGridY)));
+            buttonX += buttonWithStringWidth2 + separation;
+            mySpriteBatch.Draw(Textures.ButtonX, new Vector2(buttonX, this.Grid2PixelY(buttonsGridY)), Color.White);
+            DrawButtonWithString(mySpriteBatch, Textures.ButtonX, Texts.ResetSelected, false, new Vector2(buttonX, this.Grid2PixelY(buttonsGridY)));
         }
 
         public override void Update()
@@ -96,22 +96,22 @@ namespace TorteRa
             if (Input.PressedState.MenuX && !Input.PreviousPressedState.MenuX)
             {
                 Sounds.MenuSelect.Play();
-                CMenuResetSaveSlot cMenuResetSaveSlot = new CMenuResetSaveSlot();
-                cMenuResetSaveSlot.Show();
+                CMenuResetSaveSlot menu = new CMenuResetSaveSlot();
+                menu.Show();
             }
         }
 
         private void SlotMenuItemEventHandler()
         {
-            CSaveSlot cSaveSlot = Globals.SaveSlots[this.SelectedIndex];
-            if (cSaveSlot.GameCompleted)
+            CSaveSlot saveSlot = Globals.SaveSlots[this.SelectedIndex];
+            if (saveSlot.GameCompleted)
             {
-                CMenuLevelSelector cMenuLevelSelector = new CMenuLevelSelector();
-                cMenuLevelSelector.Show(cSaveSlot);
+                CMenuLevelSelector menu = new CMenuLevelSelector();
+                menu.Show(saveSlot);
                 return;
             }
             MenuManager.DisableMenu();
-            Gameplay.StartNewGame(cSaveSlot);
+            Gameplay.StartNewGame(saveSlot);
         }
     }
 }

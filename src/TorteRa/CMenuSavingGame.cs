@@ -23,7 +23,7 @@ namespace TorteRa
 			this.MenuItems.Clear();
 			this.PanelContentGridHeight = 3;
 
-			this.PanelContentWidth = Math.Max(Textures.EmptyProgressBar.Width, GetLongestStringWidth(new string[] { Texts.MenuSavingGame }));
+			this.PanelContentWidth = Math.Max(Textures.EmptyProgressBar.Width, GetLongestStringWidth(Texts.MenuSavingGame));
 			this.ProgressBarWidth = -1;
 			this.ExitOnNextUpdate = false;
 			this.FromGameCompleted = fromGameCompleted;
