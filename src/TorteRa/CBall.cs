@@ -16,7 +16,7 @@ namespace TorteRa
 		//==========================================================================================
 		public Rectangle CreateCollisionRectangle()
 		{
-			Rectangle ballCollisionRectangle = new Rectangle((int)this.Position.X - 5, (int)this.Position.Y - 5, 11, 11);
+			Rectangle ballCollisionRectangle = new Rectangle((int)this.Position.X - Constants.BallCollisionRadius, (int)this.Position.Y - Constants.BallCollisionRadius, 11, 11);
 
 			ballCollisionRectangle.Inflate(1, 1);
 
@@ -141,15 +141,15 @@ namespace TorteRa
 			CBall secondBall = new CBall();
 			secondBall.Position = Position;
 
-			secondBall.SpeedVector.X = (float)Gameplay.BallsCurrentSpeed * (float)Math.Cos(angle + (7.5 * Math.PI / 180.0));
-			secondBall.SpeedVector.Y = -(float)Gameplay.BallsCurrentSpeed * (float)Math.Sin(angle + (7.5 * Math.PI / 180.0));
+			secondBall.SpeedVector.X = Gameplay.BallsCurrentSpeed * (float)Math.Cos(angle + (7.5 * Math.PI / 180.0));
+			secondBall.SpeedVector.Y = -Gameplay.BallsCurrentSpeed * (float)Math.Sin(angle + (7.5 * Math.PI / 180.0));
 
 
 			CBall thirdBall = new CBall();
 			thirdBall.Position = Position;
 
-			thirdBall.SpeedVector.X = (float)Gameplay.BallsCurrentSpeed * (float)Math.Cos(angle - (7.5 * Math.PI / 180.0));
-			thirdBall.SpeedVector.Y = -(float)Gameplay.BallsCurrentSpeed * (float)Math.Sin(angle - (7.5 * Math.PI / 180.0));
+			thirdBall.SpeedVector.X = Gameplay.BallsCurrentSpeed * (float)Math.Cos(angle - (7.5 * Math.PI / 180.0));
+			thirdBall.SpeedVector.Y = -Gameplay.BallsCurrentSpeed * (float)Math.Sin(angle - (7.5 * Math.PI / 180.0));
 
 			List<CBall> result = new List<CBall>();
 			result.Add(secondBall);

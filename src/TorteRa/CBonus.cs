@@ -29,7 +29,7 @@ namespace TorteRa
 		//==========================================================================================
 		public void ResetTimer()
 		{
-			this.TimerFrames = 16 * 60; //16 seconds
+			this.TimerFrames = Constants.BonusLengthSeconds * Constants.StandardFramesPerSecond; //16 seconds
 		}
 
 		//==========================================================================================
@@ -39,7 +39,6 @@ namespace TorteRa
 			{
 				if(field.IsLiteral)
 				{
-					EBonusCode bonusCode = (EBonusCode)field.GetValue(null);
 					Globals.GameInstance.Content.Load<Microsoft.Xna.Framework.Graphics.Texture2D>("Bonus_" + field.Name);
 				}
 			}

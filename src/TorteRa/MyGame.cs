@@ -37,7 +37,6 @@ namespace TorteRa
         protected override void Initialize()
         {
             base.Initialize();
-            string language = CultureInfo.CurrentCulture.TwoLetterISOLanguageName;
 
             Texts.LoadEnglish();
 

@@ -12,7 +12,7 @@ namespace TorteRa
 			Songs.CurrentSongIndex = 0;
 			Songs.Playlist = new System.Collections.Generic.List<Microsoft.Xna.Framework.Media.Song>();
 
-			for(int i = 1; i <= 7; i++)
+			for(int i = 1; i <= Constants.NumberOfSongs; i++)
 			{
 				Songs.Playlist.Add(contentManager.Load<Microsoft.Xna.Framework.Media.Song>("Song" + i));
 			}

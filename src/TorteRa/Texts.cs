@@ -8,7 +8,7 @@ namespace TorteRa
     {
         public static string Copyright = "©2011  Jordan Example";
         public static string GameName = "Block Destruction";
-        public static string Version = string.Format("Version {0}.{1}", 1, 0);
+        public static string Version = string.Format("Version {0}.{1}", Constants.GameVersionMajor, Constants.GameVersionMinor);
 
         public static string MenuMain_ContinueGame = "Continue Game";
         public static string MenuMain_NewGame = "New Game";
