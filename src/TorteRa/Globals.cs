@@ -52,7 +52,7 @@ namespace TorteRa
             }
         }
 
-        public static void DeserializeFromFile<t>(string fileName, out t objectToDeserialize)
+        public static void DeserializeFromFile<T>(string fileName, out T objectToDeserialize)
         {
             GameInstance.ResetElapsedTime();
             if (MyStorageDevice.Device == null) throw new Exception();
@@ -63,8 +63,8 @@ namespace TorteRa
             {
                 using (Stream stream = container.OpenFile(fileName, FileMode.Open, FileAccess.Read))
                 {
-                    XmlSerializer serializer = new XmlSerializer(typeof(t));
-                    objectToDeserialize = (t)serializer.Deserialize(stream);
+                    XmlSerializer serializer = new XmlSerializer(typeof(T));
+                    objectToDeserialize = (T)serializer.Deserialize(stream);
                 }
             }
             containerResult.AsyncWaitHandle.Close();
