@@ -41,14 +41,15 @@ namespace TorteRa
 
                 IAsyncResult containerResult = MyStorageDevice.Device.BeginOpenContainer(Texts.GameName, null, null);
                 containerResult.AsyncWaitHandle.WaitOne();
+                using (containerResult.AsyncWaitHandle)
                 using (StorageContainer container = MyStorageDevice.Device.EndOpenContainer(containerResult))
                 {
-                    Stream stream = container.CreateFile(fileName);
-                    XmlSerializer serializer = new XmlSerializer(objectToSerialize.GetType());
-                    serializer.Serialize(stream, objectToSerialize);
-                    stream.Close();
+                    using (Stream stream = container.CreateFile(fileName))
+                    {
+                        XmlSerializer serializer = new XmlSerializer(objectToSerialize.GetType());
+                        serializer.Serialize(stream, objectToSerialize);
+                    }
                 }
-                containerResult.AsyncWaitHandle.Close();
             }
         }
 
@@ -59,6 +60,7 @@ namespace TorteRa
             
             IAsyncResult containerResult = MyStorageDevice.Device.BeginOpenContainer(Texts.GameName, null, null);
             containerResult.AsyncWaitHandle.WaitOne();
+            using (containerResult.AsyncWaitHandle)
             using (StorageContainer container = MyStorageDevice.Device.EndOpenContainer(containerResult))
             {
                 using (Stream stream = container.OpenFile(fileName, FileMode.Open, FileAccess.Read))
@@ -67,7 +69,6 @@ namespace TorteRa
                     objectToDeserialize = (T)serializer.Deserialize(stream);
                 }
             }
-            containerResult.AsyncWaitHandle.Close();
         }
 
         public static void SaveOptions()

@@ -227,6 +227,8 @@ namespace TorteRa.Tests
                 File.WriteAllText(file, "not XML");
                 Globals.LoadOptions();
                 Assert.Equal(Constants.TotalVolumeBars, Globals.Options.SoundVolumeBars);
+                // A save that fails leaves the file closed for the next save and load.
+                Assert.ThrowsAny<Exception>(() => Globals.SerializeToFile(Constants.OptionsFileName, new Dictionary<string, int>()));
 
                 Globals.Options.SoundVolumeBars = 7;
                 Globals.SaveOptions();
