@@ -268,8 +268,10 @@ namespace TorteRa
                 {
                     backgroundStream = File.OpenRead(Path.ChangeExtension(Globals.TestLevelFileName, Constants.LevelBackgroundsExtension));
                 }
-                Gameplay.LevelBackground = Texture2D.FromStream(Globals.GameInstance.GraphicsDevice, backgroundStream);
-                backgroundStream.Close();
+                using (backgroundStream)
+                {
+                    Gameplay.LevelBackground = Texture2D.FromStream(Globals.GameInstance.GraphicsDevice, backgroundStream);
+                }
             }
             catch
             {

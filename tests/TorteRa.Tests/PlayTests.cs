@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using Microsoft.Xna.Framework;
@@ -33,6 +35,9 @@ namespace TorteRa.Tests
         {
             Run(() =>
             {
+                // A background that is no image: the default one is drawn, and the file is closed.
+                string background = Path.Combine(AppContext.BaseDirectory, Gameplay.GetLevelBackgroundFileName(Constants.FirstLevel));
+                File.WriteAllText(background, "not an image");
                 Reset();
                 MenuManager.DisableMenu();
                 Gameplay.StartNewGame(new CSaveSlot());
@@ -46,6 +51,9 @@ namespace TorteRa.Tests
                 Assert.Equal(new[] { EGameplayState.BackgroundFadeOut, EGameplayState.LevelTextFadeIn, EGameplayState.LevelTextFadeOut,
                     EGameplayState.GameplayAreaUp, EGameplayState.FadingInGameElements, EGameplayState.Playing }, states);
                 Assert.True(Gameplay.GameplayAreaY < 720);
+                Assert.Same(Textures.DefaultLevelBackground, Gameplay.LevelBackground);
+                File.Open(background, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
+                File.Delete(background);
                 Draw();
 
                 CBall ball = Gameplay.Balls.Single();
