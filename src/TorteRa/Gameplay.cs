@@ -1294,6 +1294,7 @@ namespace TorteRa
 
                     collisionResult.Clear();
                     bricksToRemove.Clear();
+                    hitSolidBrick = false;
                     foreach ( CBrick brickIndex in Gameplay.Bricks )
                     {// Bricks collision.
                         if ( brickIndex.Rectangle.Intersects(ballCollisionRectangle) )
